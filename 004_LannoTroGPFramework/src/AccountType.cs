@@ -26,11 +26,14 @@ public sealed class AccountType : ExtEnumValue<AccountType, short>
     public static AccountType Posting
 	{ get { return GetInstance(1, "Posting", "Posting");} }
 
-    /// <summary>
-    /// Value 2 is not defined here. It converts to Undefined.
-    /// </summary>
+    public static AccountType Unit
+	{ get { return GetInstance(2, "Unit", "Unit");} }
+
     public static AccountType PostingAllocation
 	{ get { return GetInstance(3, "PostingAllocation", "PostingAllocation");} }
+
+    public static AccountType UnitAlloc
+	{ get { return GetInstance(4, "UnitAlloc", "UnitAlloc");} }
 
     public static AccountType Undefined
 	{ get { return GetInstance(-1, "Undefined", "Undefined");} }
@@ -47,12 +50,14 @@ public sealed class AccountType : ExtEnumValue<AccountType, short>
 
 	public static explicit operator AccountType(short value)
 	{
-		// Any value other than 1 or 3 maps to Undefined rather than throwing, so Account never
+		// Any value other than 1 to 4 maps to Undefined rather than throwing, so Account never
 		// fails on an unknown ACCTTYPE.
 		switch (value)
 		{
 			case 1: return AccountType.Posting;
+			case 2: return AccountType.Unit;
 			case 3: return AccountType.PostingAllocation;
+			case 4: return AccountType.UnitAlloc;
 			default: return AccountType.Undefined;
 		}
 	}

@@ -4,7 +4,7 @@ namespace LannoTro.GPFramework
     using System.Data;
     using System.Diagnostics.CodeAnalysis;
     using System.Linq;
-    using System.Data.SqlClient;
+    using System.Data.Common;
     using Tamersoft.DexToNET;
     using Tamersoft.DexToNET.Handlers;
 
@@ -197,7 +197,10 @@ namespace LannoTro.GPFramework
         public override IDbDataAdapter CreateAdapter(IDbCommand selectCommand)
         {
             // NOTE: This is called on a different thread.
-            return new SqlDataAdapter(selectCommand as SqlCommand);
+            // The adapter comes from the command's own provider, so on SQL Server it is a SqlDataAdapter.
+            IDbDataAdapter adapter = DbProviderFactories.GetFactory((DbConnection) selectCommand.Connection).CreateDataAdapter();
+            adapter.SelectCommand = selectCommand;
+            return adapter;
         }
 
         #endregion

@@ -17,6 +17,11 @@ namespace LannoTro.AA
             All = 1
         };
 
+        public enum AccountSortOption : short
+        {
+            AccountNumber = 1
+        };
+
         #region Constructor
 		private AccountLookup(DexWindow lookupWindow, DexWindowField selectButton, DexWindowField selectField)
 			: base(lookupWindow, selectButton, selectField)
@@ -101,7 +106,7 @@ namespace LannoTro.AA
 
 				if (includePostingAlloc)
 				{
-					script.AppendFieldAssignment(lookupWindow.Fields["(L) Account Type4"], (short)AccountType.PostingAlloc);
+					script.AppendFieldAssignment(lookupWindow.Fields["(L) Account Type4"], (short)AccountType.PostingAllocation);
 				}
 
 				// 'Restricted Type' runs immediately. 'Sort By' runs delayed, after the field

@@ -24,7 +24,7 @@ using LannoTro.GPFramework;
 using LannoTro.XtraGrid;
 
 using AmountType = LannoTro.PT.AmountType;
-using TrxOrigin = LannoTro.GPFramework.TrxOrigin;
+using TrxOrigin = LannoTro.AA.TrxOrigin;
 using TrxCategory = LannoTro.PT.TrxCategory;
 using TrxType = LannoTro.PT.TrxType;
 #endregion

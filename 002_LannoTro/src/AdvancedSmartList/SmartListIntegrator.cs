@@ -5,9 +5,6 @@ using System.Windows.Forms;
 using System.Data;
 using Tamersoft.DexToNET;
 using Tamersoft.DexToNET.Handlers;
-using LannoTro.Security.DexSecurity;
-using LannoTro.DexToolkit;
-using LannoTro.Utilities;
 using LannoTro.Windows.Forms;
 
 namespace LannoTro.AdvancedSmartList
