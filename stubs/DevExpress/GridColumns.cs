@@ -319,7 +319,7 @@ namespace DevExpress.XtraGrid.Columns
             if (AppearanceCell.Options.UseFont && AppearanceCell.Font != null) style.Font = AppearanceCell.Font;
             if (AppearanceCell.Options.UseForeColor) style.ForeColor = AppearanceCell.ForeColor;
             HorzAlignment alignment = AppearanceCell.TextOptions.HAlignment;
-            if (alignment == HorzAlignment.Default && IsNumeric(ColumnType)) alignment = HorzAlignment.Far;
+            if (alignment == HorzAlignment.Default && IsNumeric(ColumnType) && !(_columnEdit is RepositoryItemLookUpEdit)) alignment = HorzAlignment.Far;
             style.Alignment = alignment == HorzAlignment.Far ? DataGridViewContentAlignment.MiddleRight
                 : alignment == HorzAlignment.Center ? DataGridViewContentAlignment.MiddleCenter
                 : DataGridViewContentAlignment.MiddleLeft;

@@ -199,7 +199,11 @@ namespace DevExpress.XtraGrid
                     Footer.Visible = view.OptionsView.ShowFooter;
                 }
                 int rowCount = view == null || Grid.Columns.Count == 0 ? 0 : view.RowCount;
-                if (Grid.RowCount != rowCount) Grid.RowCount = rowCount;
+                if (Grid.RowCount != rowCount)
+                {
+                    Grid.RowCount = rowCount;
+                    if (view != null) view.OnGridSelectionChanged();
+                }
                 Grid.Invalidate();
                 Footer.Invalidate();
             }

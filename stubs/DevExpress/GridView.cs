@@ -260,7 +260,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     public class GridView : Base.BaseView
     {
         /// <summary>The row handle of no row.</summary>
-        public const int InvalidRowHandle = int.MinValue;
+        internal const int InvalidRowHandle = int.MinValue;
 
         private int _initCount;
         private int _lockCount;
@@ -268,7 +268,8 @@ namespace DevExpress.XtraGrid.Views.Grid
         private bool _rowsValid;
         private bool _summariesValid;
         private bool _calculating;
-        private HashSet<int> _selectedRows = new HashSet<int>();
+        private HashSet<int> _selectedRows;
+        private bool _selecting;
 
         public GridView()
         {
@@ -599,32 +600,67 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public int SelectedRowsCount
         {
-            get { return _selectedRows.Count; }
+            get { return SelectedRows.Count; }
         }
 
         public bool IsRowSelected(int rowHandle)
         {
-            return _selectedRows.Contains(rowHandle);
+            return SelectedRows.Contains(rowHandle);
+        }
+
+        /// <summary>The rows with a selected cell in the grid.</summary>
+        private HashSet<int> SelectedRows
+        {
+            get
+            {
+                if (_selectedRows == null)
+                {
+                    _selectedRows = new HashSet<int>();
+                    if (GridControl != null)
+                    {
+                        foreach (DataGridViewCell cell in GridControl.Grid.SelectedCells) _selectedRows.Add(cell.RowIndex);
+                    }
+                }
+                return _selectedRows;
+            }
         }
 
         /// <summary>Selects the row's cells, as the user's click on the row does.</summary>
         public void SelectRow(int rowHandle)
         {
             if (GridControl == null || rowHandle < 0 || rowHandle >= GridControl.Grid.RowCount) return;
-            if (!OptionsSelection.MultiSelect) GridControl.Grid.ClearSelection();
-            foreach (DataGridViewCell cell in GridControl.Grid.Rows[rowHandle].Cells) cell.Selected = true;
+            _selecting = true;
+            try
+            {
+                if (!OptionsSelection.MultiSelect) GridControl.Grid.ClearSelection();
+                foreach (DataGridViewCell cell in GridControl.Grid.Rows[rowHandle].Cells) cell.Selected = true;
+            }
+            finally
+            {
+                _selecting = false;
+            }
+            OnGridSelectionChanged();
         }
 
         public void ClearSelection()
         {
-            if (GridControl != null) GridControl.Grid.ClearSelection();
+            if (GridControl == null) return;
+            _selecting = true;
+            try
+            {
+                GridControl.Grid.ClearSelection();
+            }
+            finally
+            {
+                _selecting = false;
+            }
+            OnGridSelectionChanged();
         }
 
         internal void OnGridSelectionChanged()
         {
-            HashSet<int> rows = new HashSet<int>();
-            foreach (DataGridViewCell cell in GridControl.Grid.SelectedCells) rows.Add(cell.RowIndex);
-            _selectedRows = rows;
+            _selectedRows = null;
+            if (_selecting) return;
             if (SelectionChanged != null) SelectionChanged(this, new SelectionChangedEventArgs(CollectionChangeAction.Refresh, InvalidRowHandle));
         }
 
@@ -788,6 +824,21 @@ namespace DevExpress.XtraGrid.Views.Grid
             return RaiseMenu(GridMenuType.Summary, CreateFooterMenu(column), hitInfo, Point.Empty);
         }
 
+        /// <summary>
+        /// Test hook of the stand-in (DevExpress has no such member): the user's click on a shown
+        /// cell: the cell is made current (scrolled into view), the mouse pointer moved over it and
+        /// Click raised, as the grid raises it.
+        /// </summary>
+        public void ClickCell(int rowHandle, GridColumn column)
+        {
+            DataGridView grid = GridControl.Grid;
+            int index = grid.Columns.Cast<DataGridViewColumn>().First(c => c.Tag == column).Index;
+            grid.CurrentCell = grid[index, rowHandle];
+            Rectangle cell = grid.GetCellDisplayRectangle(index, rowHandle, false);
+            Cursor.Position = grid.PointToScreen(new Point(cell.Left + cell.Width / 2, cell.Top + cell.Height / 2));
+            RaiseClick();
+        }
+
         internal void ShowMenuAt(Point point, GridHitInfo hitInfo)
         {
             GridViewMenu menu;
@@ -858,6 +909,8 @@ namespace DevExpress.XtraGrid.Views.Grid
         private void FooterItemClick(GridColumn column, SummaryItemType type)
         {
             GridSummaryItem summaryItem = column.SummaryItem;
+            // The item chosen in a column's footer is calculated over that column's field.
+            if (summaryItem.FieldName.Length == 0) summaryItem.FieldName = column.FieldName;
             string format = type == SummaryItemType.Sum ? "SUM={0:0.##}" : type == SummaryItemType.Min ? "MIN={0}"
                 : type == SummaryItemType.Max ? "MAX={0}" : type == SummaryItemType.Average ? "AVG={0:0.##}"
                 : type == SummaryItemType.Count ? "{0}" : "";
@@ -942,8 +995,9 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         /// <summary>
-        /// Writes the columns (name, field, caption, positions, width, filter, display format,
-        /// footer summaries) and the group summaries as XML; string tags are kept.
+        /// Writes whether the footer shows, the columns (name, field, caption, positions, width,
+        /// filter, display format, footer summaries) and the group summaries as XML; string tags
+        /// are kept.
         /// </summary>
         public void SaveLayoutToStream(Stream stream, OptionsLayoutBase options)
         {
@@ -954,6 +1008,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             using (XmlWriter writer = XmlWriter.Create(stream, settings))
             {
                 writer.WriteStartElement("GridView");
+                writer.WriteAttributeString("ShowFooter", OptionsView.ShowFooter ? "true" : "false");
                 foreach (GridColumn column in Columns)
                 {
                     writer.WriteStartElement("Column");
@@ -1005,6 +1060,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             BeginInit();
             try
             {
+                if (document.DocumentElement.HasAttribute("ShowFooter")) OptionsView.ShowFooter = document.DocumentElement.GetAttribute("ShowFooter") == "true";
                 foreach (XmlElement element in document.DocumentElement.SelectNodes("Column"))
                 {
                     string name = element.GetAttribute("Name");

@@ -17,22 +17,8 @@ namespace DevExpress.XtraPrinting
 {
     public class PrintingSystemBase : Component
     {
-        /// <summary>
-        /// Test hook of the stand-in (DevExpress has no such member): when set, the print and
-        /// preview dialogs (a PrintDialog or a PrintPreviewDialog, their Document set) are handed
-        /// to it instead of being shown, and its answer is taken as the dialog's result, so
-        /// unattended runs don't block.
-        /// </summary>
-        public static Func<Component, DialogResult> ShowDialogHook;
-
         /// <summary>The document that the last CreateDocument of a link made.</summary>
         internal PrintDocument Document;
-
-        internal static DialogResult ShowDialog(Component dialog, IWin32Window owner)
-        {
-            if (ShowDialogHook != null) return ShowDialogHook(dialog);
-            return dialog is CommonDialog ? ((CommonDialog)dialog).ShowDialog(owner) : ((Form)dialog).ShowDialog(owner);
-        }
     }
 
     public class PrintingSystem : PrintingSystemBase, ISupportInitialize
@@ -50,7 +36,7 @@ namespace DevExpress.XtraPrinting
             {
                 dialog.Document = document;
                 dialog.UseEXDialog = true;
-                if (ShowDialog(dialog, null) == DialogResult.OK) document.Print();
+                if (dialog.ShowDialog() == DialogResult.OK) document.Print();
             }
         }
 
@@ -101,10 +87,33 @@ namespace DevExpress.XtraPrinting
         public void ShowPreviewDialog(IWin32Window owner)
         {
             PrintingSystemBase system = PrintingSystem ?? PrintingSystemBase;
+            GridDocument document = (system == null ? null : system.Document as GridDocument) ?? new GridDocument();
             using (PrintPreviewDialog dialog = new PrintPreviewDialog())
             {
-                dialog.Document = system != null && system.Document != null ? system.Document : new GridDocument();
-                PrintingSystemBase.ShowDialog(dialog, owner);
+                dialog.Document = document;
+                if (!document.PrinterSettings.IsValid)
+                {
+                    // No printer installed: the preview control can't lay out pages (Mono), so
+                    // the document's pages are shown as drawn images over it.
+                    FlowLayoutPanel pages = new FlowLayoutPanel();
+                    pages.Dock = DockStyle.Fill;
+                    pages.AutoScroll = true;
+                    pages.FlowDirection = FlowDirection.TopDown;
+                    pages.WrapContents = false;
+                    pages.BackColor = Color.Gray;
+                    foreach (Bitmap page in document.RenderPages())
+                    {
+                        PictureBox box = new PictureBox();
+                        box.Image = page;
+                        box.Size = page.Size;
+                        pages.Controls.Add(box);
+                    }
+                    dialog.Controls.Add(pages);
+                    pages.BringToFront();
+                    // Hidden, the preview control doesn't paint, so Mono's "No printers" box doesn't pop up.
+                    foreach (PrintPreviewControl control in dialog.Controls.OfType<PrintPreviewControl>()) control.Visible = false;
+                }
+                dialog.ShowDialog(owner);
             }
         }
     }
@@ -127,37 +136,66 @@ namespace DevExpress.XtraPrinting
         protected override void OnPrintPage(PrintPageEventArgs e)
         {
             base.OnPrintPage(e);
-            Rectangle area = e.MarginBounds;
+            e.HasMorePages = DrawPage(e.Graphics, e.MarginBounds, ref _nextRow);
+        }
+
+        /// <summary>The pages as images, for a preview where no printer is installed (Mono can't lay out pages then).</summary>
+        internal List<Bitmap> RenderPages()
+        {
+            List<Bitmap> pages = new List<Bitmap>();
+            int nextRow = 0;
+            bool more;
+            do
+            {
+                Bitmap page = new Bitmap(850, 1100);
+                using (Graphics graphics = Graphics.FromImage(page))
+                {
+                    graphics.Clear(Color.White);
+                    more = DrawPage(graphics, new Rectangle(50, 50, 750, 1000), ref nextRow);
+                }
+                pages.Add(page);
+            }
+            while (more);
+            return pages;
+        }
+
+        /// <summary>Draws the header, the rows from nextRow on that fit, and after the last row the footer; true when rows remain.</summary>
+        private bool DrawPage(Graphics graphics, Rectangle area, ref int nextRow)
+        {
             using (Font font = new Font(FontFamily.GenericSansSerif, 8f))
             using (Font bold = new Font(font, FontStyle.Bold))
             {
-                float lineHeight = font.GetHeight(e.Graphics) + 2;
+                float lineHeight = font.GetHeight(graphics) + 2;
                 float scale = Widths.Sum() > area.Width ? (float)area.Width / Widths.Sum() : 1f;
                 float y = area.Top;
-                DrawLine(e.Graphics, Columns, bold, area.Left, y, scale, lineHeight);
+                DrawLine(graphics, Columns, bold, area.Left, y, scale, lineHeight);
                 y += lineHeight;
-                e.Graphics.DrawLine(Pens.Black, area.Left, y, area.Right, y);
-                while (_nextRow < Rows.Count && y + lineHeight <= area.Bottom - lineHeight)
+                graphics.DrawLine(Pens.Black, area.Left, y, area.Right, y);
+                while (nextRow < Rows.Count && y + lineHeight <= area.Bottom - lineHeight)
                 {
-                    DrawLine(e.Graphics, Rows[_nextRow++], font, area.Left, y, scale, lineHeight);
+                    DrawLine(graphics, Rows[nextRow++], font, area.Left, y, scale, lineHeight);
                     y += lineHeight;
                 }
-                e.HasMorePages = _nextRow < Rows.Count;
-                if (!e.HasMorePages && Footer != null)
+                if (nextRow < Rows.Count) return true;
+                if (Footer != null)
                 {
-                    e.Graphics.DrawLine(Pens.Black, area.Left, y, area.Right, y);
-                    DrawLine(e.Graphics, Footer, bold, area.Left, y, scale, lineHeight);
+                    graphics.DrawLine(Pens.Black, area.Left, y, area.Right, y);
+                    DrawLine(graphics, Footer, bold, area.Left, y, scale, lineHeight);
                 }
+                return false;
             }
         }
 
         private void DrawLine(Graphics graphics, string[] texts, Font font, float x, float y, float scale, float height)
         {
-            for (int i = 0; i < texts.Length && i < Widths.Length; i++)
+            using (StringFormat format = new StringFormat(StringFormatFlags.NoWrap))
             {
-                RectangleF cell = new RectangleF(x, y, Widths[i] * scale, height);
-                graphics.DrawString(texts[i], font, Brushes.Black, cell, new StringFormat(StringFormatFlags.NoWrap) { Trimming = StringTrimming.EllipsisCharacter });
-                x += Widths[i] * scale;
+                format.Trimming = StringTrimming.EllipsisCharacter;
+                for (int i = 0; i < texts.Length && i < Widths.Length; i++)
+                {
+                    graphics.DrawString(texts[i], font, Brushes.Black, new RectangleF(x, y, Widths[i] * scale, height), format);
+                    x += Widths[i] * scale;
+                }
             }
         }
     }

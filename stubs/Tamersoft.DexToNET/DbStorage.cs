@@ -29,7 +29,7 @@ namespace Tamersoft.DexToNET
             get { return true; }
         }
 
-        /// <summary>Reads a store; throws FileNotFoundException when it does not exist.</summary>
+        /// <summary>Reads a store; a store that does not exist reads as empty (its reader's Load fails, as LoadFavorite expects).</summary>
         public DbStorageInputStream GetInputStream(DbStorageScope scope, Guid storeType, Guid storeId)
         {
             return new DbStorageInputStream(StorePath(scope, storeType, storeId));
@@ -71,10 +71,10 @@ namespace Tamersoft.DexToNET
         }
     }
 
-    public class DbStorageInputStream : FileStream
+    public class DbStorageInputStream : MemoryStream
     {
         internal DbStorageInputStream(string path)
-            : base(path, FileMode.Open, FileAccess.Read)
+            : base(File.Exists(path) ? File.ReadAllBytes(path) : new byte[0], false)
         {
         }
     }

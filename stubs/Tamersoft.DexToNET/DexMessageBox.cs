@@ -34,7 +34,7 @@ namespace Tamersoft.DexToNET
                 return DialogResult.None;
             }
 
-            return MessageBox.Show(owner, text, "Microsoft Dynamics GP", buttons, icon);
+            return MessageBox.Show(owner, text, "GP", buttons, icon);
         }
     }
 }

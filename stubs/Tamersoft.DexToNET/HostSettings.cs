@@ -11,7 +11,7 @@ namespace Tamersoft.DexToNET
         /// <summary>Products present, by id: the main product (0), PT (977), the registration product (3259), SmartList (1493).</summary>
         public Dictionary<short, string> Products = new Dictionary<short, string>
         {
-            { 0, "Microsoft Dynamics GP" },
+            { 0, "GP" },
             { 977, "Project Tracking" },
             { 3259, "EPM" },
             { 1493, "SmartList" },

@@ -20,7 +20,7 @@ namespace LannoTro.Tests
             }
         }
 
-        /// <summary>The host before version 10 (Dynamics GP 9): Runtime_GetModuleInfo answers major 9.</summary>
+        /// <summary>The host before version 10 (GP 9): Runtime_GetModuleInfo answers major 9.</summary>
         private static void Version9(HostSettings settings)
         {
             settings.ModuleInfo["0,65"] = new short[] { 9, 0, 4 };

@@ -334,7 +334,7 @@ namespace LannoTro.AdvancedSmartList
                     {
                         case CustomSummaryProcess.Start:
                             // Set the accumulator to a ridiculously high value, so that it gets properly calculated when summing
-                            if (e.GetType() == typeof(Decimal))
+                            if (detailView.Columns[sumItem.FieldName].ColumnType == typeof(Decimal))
                             {
                                 // Need to do this otherwise, if there're only positive currency values, min won't be set
                                 e.TotalValue = Decimal.MaxValue;
@@ -352,7 +352,7 @@ namespace LannoTro.AdvancedSmartList
                                 (detailView.SelectedRowsCount == 1 && !detailView.IsRowSelected(e.RowHandle)) ||
                                 (detailView.SelectedRowsCount == 0))
                             {
-                                if (e.GetType() == typeof(Decimal))
+                                if (detailView.Columns[sumItem.FieldName].ColumnType == typeof(Decimal))
                                 {
                                     e.TotalValue = Math.Min((decimal)e.TotalValue, (decimal)e.FieldValue);
                                 }
@@ -381,7 +381,7 @@ namespace LannoTro.AdvancedSmartList
                             break;
 
                         case CustomSummaryProcess.Finalize:
-                            if (e.GetType() == typeof(Decimal))
+                            if (detailView.Columns[sumItem.FieldName].ColumnType == typeof(Decimal))
                             {
                                 if (e.TotalValue == null || (decimal)e.TotalValue == Decimal.MinValue)
                                 {
@@ -406,7 +406,7 @@ namespace LannoTro.AdvancedSmartList
                     switch (e.SummaryProcess)
                     {
                         case CustomSummaryProcess.Start:
-                            if (e.GetType() == typeof(Decimal))
+                            if (detailView.Columns[sumItem.FieldName].ColumnType == typeof(Decimal))
                             {
                                 // Need to do this otherwise, if there're only negative currency values, max won't be set
                                 e.TotalValue = Decimal.MinValue;
@@ -424,7 +424,7 @@ namespace LannoTro.AdvancedSmartList
                                 (detailView.SelectedRowsCount == 1 && !detailView.IsRowSelected(e.RowHandle)) ||
                                 (detailView.SelectedRowsCount == 0))
                             {
-                                if (e.GetType() == typeof(Decimal))
+                                if (detailView.Columns[sumItem.FieldName].ColumnType == typeof(Decimal))
                                 {
                                     e.TotalValue = Math.Max((decimal)e.TotalValue, (decimal)e.FieldValue);
                                 }
@@ -452,7 +452,7 @@ namespace LannoTro.AdvancedSmartList
                             break;
 
                         case CustomSummaryProcess.Finalize:
-                            if (e.GetType() == typeof(Decimal))
+                            if (detailView.Columns[sumItem.FieldName].ColumnType == typeof(Decimal))
                             {
                                 if (e.TotalValue == null || (decimal)e.TotalValue == Decimal.MinValue)
                                 {

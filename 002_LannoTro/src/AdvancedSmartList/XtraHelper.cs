@@ -232,7 +232,7 @@ namespace LannoTro.AdvancedSmartList
                             // do not calculate rows above or below if there is a selection
                             if ((view.SelectedRowsCount > 0 && view.IsRowSelected(e.RowHandle) == true) || (view.SelectedRowsCount == 1 && view.IsRowSelected(e.RowHandle) != true) || view.SelectedRowsCount == 0)
                             {
-                                if (e.GetType() == typeof(Decimal))
+                                if (view.Columns[item.FieldName].ColumnType == typeof(Decimal))
                                 {
                                     e.TotalValue = Math.Min((decimal)e.TotalValue, (decimal)e.FieldValue);
                                 }
@@ -264,7 +264,7 @@ namespace LannoTro.AdvancedSmartList
                         #endregion
                         case CustomSummaryProcess.Start:
                             #region Start
-                            if (e.GetType() == typeof(Decimal))
+                            if (view.Columns[item.FieldName].ColumnType == typeof(Decimal))
                             {
                                 e.TotalValue = new decimal(-1, -1, -1, false, 0);
                             }
@@ -277,7 +277,7 @@ namespace LannoTro.AdvancedSmartList
                         #endregion
                         case CustomSummaryProcess.Finalize:
                             #region Finalize
-                            if (e.GetType() == typeof(Decimal))
+                            if (view.Columns[item.FieldName].ColumnType == typeof(Decimal))
                             {
                                 if (e.TotalValue == null || (decimal)e.TotalValue == new decimal(-1, -1, -1, true, 0))
                                 {
@@ -312,7 +312,7 @@ namespace LannoTro.AdvancedSmartList
                             // do not calculate rows above or below if there is a selection
                             if ((view.SelectedRowsCount > 0 && view.IsRowSelected(e.RowHandle) == true) || (view.SelectedRowsCount == 1 && view.IsRowSelected(e.RowHandle) != true) || view.SelectedRowsCount == 0)
                             {
-                                if (e.GetType() == typeof(Decimal))
+                                if (view.Columns[item.FieldName].ColumnType == typeof(Decimal))
                                 {
                                     e.TotalValue = Math.Max((decimal)e.TotalValue, (decimal)e.FieldValue);
                                 }
@@ -338,7 +338,7 @@ namespace LannoTro.AdvancedSmartList
                         #endregion
                         case CustomSummaryProcess.Start:
                             #region Start
-                            if (e.GetType() == typeof(Decimal))
+                            if (view.Columns[item.FieldName].ColumnType == typeof(Decimal))
                             {
                                 e.TotalValue = new decimal(-1, -1, -1, true, 0);
                             }
@@ -350,7 +350,7 @@ namespace LannoTro.AdvancedSmartList
                         #endregion
                         case CustomSummaryProcess.Finalize:
                             #region Finalize
-                            if (e.GetType() == typeof(Decimal))
+                            if (view.Columns[item.FieldName].ColumnType == typeof(Decimal))
                             {
                                 if (e.TotalValue == null || (decimal)e.TotalValue == new decimal(-1, -1, -1, true, 0))
                                 {

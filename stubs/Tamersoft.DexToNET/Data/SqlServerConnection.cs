@@ -238,7 +238,9 @@ namespace Tamersoft.DexToNET.Data
         {
             int affected;
             List<DataTable> results = Run(out affected);
-            return new DataTableReader(results.ToArray());
+
+            // A batch without a result set gives a reader of one empty result (no columns), as SQL Server's does.
+            return new DataTableReader(results.Count == 0 ? new[] { new DataTable() } : results.ToArray());
         }
 
         /// <summary>Splits the batch where a line starts, unindented, with a statement keyword.</summary>
