@@ -16,6 +16,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using LannoTro.AdvancedSmartList;
 using Tamersoft.DexToNET;
 using Xunit;
+using static LannoTro.Tests.WindowDriver;
 
 namespace LannoTro.Tests
 {
@@ -127,11 +128,6 @@ namespace LannoTro.Tests
             IEnumerable<ToolStripItem> items = Descendants(form).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>());
             items = items.Concat(items.OfType<ToolStripDropDownItem>().SelectMany(i => i.DropDownItems.Cast<ToolStripItem>()));
             return items.First(i => i.Text == text);
-        }
-
-        private static IEnumerable<Control> Descendants(Control control)
-        {
-            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
         }
 
         /// <summary>Presses the form's Snapshot button: the snapshot window it opens (the caller disposes it).</summary>

@@ -13,6 +13,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using LannoTro.AA;
 using Tamersoft.DexToNET;
 using Xunit;
+using static LannoTro.Tests.WindowDriver;
 
 namespace LannoTro.Tests
 {
@@ -23,53 +24,12 @@ namespace LannoTro.Tests
     /// </summary>
     public class DetailInquiryJobsTests
     {
-        private static void WithWindow(Action<HostFixture, DetailInquiryForm> test)
-        {
-            using (var host = new HostFixture(s => s.AddIns = new List<string> { "LannoTro.AA.dll" }))
-            using (var form = new DetailInquiryForm())
-            {
-                form.Show(host.App);
-                Application.DoEvents();
-                test(host, form);
-            }
-        }
-
         /// <summary>Lists all 18 seeded lines: the user checks History and Cash, then presses Refresh.</summary>
         private static void RefreshAll(DetailInquiryForm form)
         {
             Find<CheckBox>(form, "includeHistoryCheckBox").Checked = true;
             Find<CheckBox>(form, "amountTypeCashCheckBox").Checked = true;
-            Press(form, "Refresh (F5)");
-        }
-
-        private static T Find<T>(Control form, string name)
-            where T : Control
-        {
-            return (T)form.Controls.Find(name, true).Single();
-        }
-
-        private static GridView View(DetailInquiryForm form)
-        {
-            return (GridView)Find<GridControl>(form, "detailGridControl").MainView;
-        }
-
-        /// <summary>A press of the toolbar button with that tool tip, as the toolbar raises it.</summary>
-        private static void Press(Form form, string toolTip)
-        {
-            ToolBarButton button = ToolBarButton(form, toolTip);
-            typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(button.Parent, new object[] { new ToolBarButtonClickEventArgs(button) });
-        }
-
-        private static ToolBarButton ToolBarButton(Form form, string toolTip)
-        {
-            return Descendants(form).OfType<ToolBar>().SelectMany(t => t.Buttons.Cast<ToolBarButton>())
-                .Single(b => b.ToolTipText == toolTip);
-        }
-
-        private static IEnumerable<Control> Descendants(Control parent)
-        {
-            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+            PressToolbar(form, "Refresh (F5)");
         }
 
         /// <summary>
@@ -100,7 +60,7 @@ namespace LannoTro.Tests
                 View(form).Columns["PROJECTID"].FilterInfo = new ColumnFilterInfo("[PROJECTID] = 'PRJ-1001'", "Project ID = PRJ-1001");
                 Assert.Equal(7, View(form).RowCount);
 
-                Press(form, "Clear");
+                PressToolbar(form, "Clear");
 
                 DataRow criteria = form.GetSearchData().Rows[0];
                 Assert.Equal(
@@ -178,7 +138,7 @@ namespace LannoTro.Tests
                     textLines = TextLines((Bitmap)Descendants(preview).OfType<PictureBox>().First().Image);
                     preview.Close();
                 });
-                Press(form, "Print Preview");
+                PressToolbar(form, "Print Preview");
                 Assert.InRange(textLines, 19, 22); // the captions, the 18 lines, the footer (and its rules)
             });
         }

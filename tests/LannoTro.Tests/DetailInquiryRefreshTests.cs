@@ -8,6 +8,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using LannoTro.AA;
 using Tamersoft.DexToNET;
 using Xunit;
+using static LannoTro.Tests.WindowDriver;
 
 namespace LannoTro.Tests
 {
@@ -18,16 +19,6 @@ namespace LannoTro.Tests
     public class DetailInquiryRefreshTests
     {
         private const string AllLines = "WORK=1;OPEN1=1;HISTORY=1;RevenueCB=1;ExpenseCB=1;CashCB=1";
-
-        private static void WithWindow(Action<HostFixture, DetailInquiryForm> test)
-        {
-            using (var host = new HostFixture(s => s.AddIns = new List<string> { "LannoTro.AA.dll" }))
-            using (var form = new DetailInquiryForm())
-            {
-                form.Show(host.App);
-                test(host, form);
-            }
-        }
 
         /// <summary>The window's criteria with the given "column=value;..." changes, set as a favorite sets them.</summary>
         private static void SetCriteria(DetailInquiryForm form, string values)

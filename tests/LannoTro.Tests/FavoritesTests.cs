@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -11,6 +10,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using LannoTro.AA;
 using Tamersoft.DexToNET;
 using Xunit;
+using static LannoTro.Tests.WindowDriver;
 
 namespace LannoTro.Tests
 {
@@ -20,59 +20,6 @@ namespace LannoTro.Tests
     /// </summary>
     public class FavoritesTests
     {
-        private static HostFixture StartHost()
-        {
-            return new HostFixture(s => s.AddIns.Add("LannoTro.AA.dll"));
-        }
-
-        private static DetailInquiryForm OpenDetailInquiry(HostFixture host)
-        {
-            var form = new DetailInquiryForm();
-            form.Show(host.App);
-            return form;
-        }
-
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true).Single();
-        }
-
-        private static GridView View(DetailInquiryForm form)
-        {
-            return (GridView)Find<GridControl>(form, "detailGridControl").MainView;
-        }
-
-        /// <summary>A left click (mouse down and up) on the window's toolbar button of that tooltip.</summary>
-        private static void PressToolbar(Control form, string toolTip)
-        {
-            foreach (ToolBar toolBar in Descendants(form).OfType<ToolBar>())
-            {
-                ToolBarButton button = toolBar.Buttons.Cast<ToolBarButton>().FirstOrDefault(b => b.ToolTipText == toolTip);
-                if (button != null)
-                {
-                    Rectangle r = button.Rectangle;
-                    var click = new MouseEventArgs(MouseButtons.Left, 1, r.Left + r.Width / 2, r.Top + r.Height / 2, 0);
-                    typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(toolBar, new object[] { click });
-                    typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(toolBar, new object[] { click });
-                    return;
-                }
-            }
-
-            throw new ArgumentException("No toolbar button " + toolTip);
-        }
-
-        private static IEnumerable<Control> Descendants(Control parent)
-        {
-            foreach (Control child in parent.Controls)
-            {
-                yield return child;
-                foreach (Control grandChild in Descendants(child))
-                {
-                    yield return grandChild;
-                }
-            }
-        }
-
         private static FavoritesForm OpenFavorites(DetailInquiryForm form)
         {
             PressToolbar(form, "Favorites");
@@ -156,8 +103,7 @@ namespace LannoTro.Tests
         [Fact]
         public void SaveThenPickRestoresTheCriteriaAndTheLayoutAndTheSameGrid()
         {
-            using (var host = StartHost())
-            using (DetailInquiryForm form = OpenDetailInquiry(host))
+            WithWindow((host, form) =>
             {
                 Find<CheckEdit>(form, "includeHistoryCheckBox").Checked = true;
                 Find<CheckEdit>(form, "amountTypeCashCheckBox").Checked = true;
@@ -206,14 +152,13 @@ namespace LannoTro.Tests
                 Assert.Equal(ColumnSortOrder.None, view.Columns["ACTNUMST"].SortOrder);
                 Assert.Equal(grid, Shown(form));
                 Assert.DoesNotContain(DexMessageBox.Shown, m => m.StartsWith("Unhandled Exception"));
-            }
+            });
         }
 
         [Fact]
         public void SavingTheSameNameAgainUpdatesIt()
         {
-            using (var host = StartHost())
-            using (DetailInquiryForm form = OpenDetailInquiry(host))
+            WithWindow((host, form) =>
             {
                 Press(OpenFavorites(form), "Save", "Mine");
                 Find<CheckEdit>(form, "amountTypeCashCheckBox").Checked = true;
@@ -225,14 +170,13 @@ namespace LannoTro.Tests
                 Assert.Equal(new[] { "Mine" }, Names(favorites));
                 Press(favorites, "Select", "Mine");
                 Assert.True(Find<CheckEdit>(form, "amountTypeCashCheckBox").Checked);
-            }
+            });
         }
 
         [Fact]
         public void RemoveDeletesTheRowAndClearsTheCurrentNameOnlyWhenItWasRemoved()
         {
-            using (var host = StartHost())
-            using (DetailInquiryForm form = OpenDetailInquiry(host))
+            WithWindow((host, form) =>
             {
                 Press(OpenFavorites(form), "Save", "First");
                 Press(OpenFavorites(form), "Save", "Second");
@@ -250,14 +194,13 @@ namespace LannoTro.Tests
                     Assert.Equal("", Find<TextBox>(favorites, "txtName").Text);
                     Assert.Equal("", form._Favorite);
                 }
-            }
+            });
         }
 
         [Fact]
         public void AnEmptyNameIsRefusedAndCancelClosesWithoutSaving()
         {
-            using (var host = StartHost())
-            using (DetailInquiryForm form = OpenDetailInquiry(host))
+            WithWindow((host, form) =>
             {
                 FavoritesForm favorites = OpenFavorites(form);
                 Assert.Equal(new[] { "Please enter a name." }, Press(favorites, "Save", "   "));
@@ -267,14 +210,13 @@ namespace LannoTro.Tests
                 Assert.True(favorites.IsDisposed);
                 Assert.Equal("", form._Favorite);
                 Assert.Empty(Names(OpenFavorites(form)));
-            }
+            });
         }
 
         [Fact]
         public void OneUsersFavoritesAreNotAnothers()
         {
-            using (var host = StartHost())
-            using (DetailInquiryForm form = OpenDetailInquiry(host))
+            WithWindow((host, form) =>
             {
                 Find<CheckEdit>(form, "includeHistoryCheckBox").Checked = true;
                 Press(OpenFavorites(form), "Save", "Mine");
@@ -298,7 +240,7 @@ namespace LannoTro.Tests
                 Assert.Equal(new[] { "Mine" }, Names(favorites));
                 Press(favorites, "Select", "Mine");
                 Assert.True(Find<CheckEdit>(form, "includeHistoryCheckBox").Checked);
-            }
+            });
         }
     }
 }
