@@ -34,7 +34,6 @@ namespace Tamersoft.DexToNET
         None,
         Boolean,
         Integer,
-        Long,
         String,
         Currency,
         Date,
@@ -187,11 +186,6 @@ namespace Tamersoft.DexToNET
         public void AddIntegerReturnStatement(string expression)
         {
             AddReturn(DexReturnType.Integer, expression);
-        }
-
-        public void AddLongReturnStatement(string expression)
-        {
-            AddReturn(DexReturnType.Long, expression);
         }
 
         public void AddStringReturnStatement(string expression)

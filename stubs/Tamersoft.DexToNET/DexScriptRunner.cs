@@ -429,8 +429,6 @@ namespace Tamersoft.DexToNET
                     return value is bool && (bool)value;
                 case DexReturnType.Integer:
                     return (short)ToLong(value);
-                case DexReturnType.Long:
-                    return (int)ToLong(value);
                 case DexReturnType.Currency:
                     return value == null || value is string ? 0m : Convert.ToDecimal(value, CultureInfo.InvariantCulture);
                 case DexReturnType.Date:

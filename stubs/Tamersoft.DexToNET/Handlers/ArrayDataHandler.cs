@@ -39,11 +39,6 @@ namespace Tamersoft.DexToNET.Handlers
             }
         }
 
-        public object GetValue(int index)
-        {
-            return _values[index];
-        }
-
         public string GetString(int index)
         {
             return Convert.ToString(_values[index], CultureInfo.InvariantCulture) ?? "";
@@ -54,24 +49,9 @@ namespace Tamersoft.DexToNET.Handlers
             return Convert.ToInt16(_values[index] ?? 0, CultureInfo.InvariantCulture);
         }
 
-        public int GetInt32(int index)
-        {
-            return Convert.ToInt32(_values[index] ?? 0, CultureInfo.InvariantCulture);
-        }
-
         public bool GetBoolean(int index)
         {
             return _values[index] is bool && (bool)_values[index];
-        }
-
-        public decimal GetDecimal(int index)
-        {
-            return Convert.ToDecimal(_values[index] ?? 0m, CultureInfo.InvariantCulture);
-        }
-
-        public DateTime GetDateTime(int index)
-        {
-            return _values[index] is DateTime ? (DateTime)_values[index] : new DateTime(1900, 1, 1);
         }
     }
 
