@@ -246,6 +246,20 @@ namespace LannoTro.Tests
             });
         }
 
+        [Fact]
+        public void TheOverlaysCurrencyMinAndMaxFootersAreInTheCurrency()
+        {
+            using (Start())
+            using (EmbeddedSmartListGridControl overlay = OpenOverlay())
+            {
+                GridView view = Customize(overlay.Grid);
+                ChooseFooter(view, "Document Amount", GridStringId.MenuFooterMin);
+                Assert.Equal("Min=$980.00", view.Columns["Document Amount"].SummaryItem.SummaryValue);
+                ChooseFooter(view, "Document Amount", GridStringId.MenuFooterMax);
+                Assert.Equal("Max=$15,000.00", view.Columns["Document Amount"].SummaryItem.SummaryValue);
+            }
+        }
+
         [Theory]
         [InlineData("Export with currency symbol", "$")]
         [InlineData("Export without currency symbol", "")]

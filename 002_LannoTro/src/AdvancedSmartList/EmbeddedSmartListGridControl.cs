@@ -2187,7 +2187,7 @@ namespace LannoTro.AdvancedSmartList
 								(this.detailView.SelectedRowsCount == 1 && !this.detailView.IsRowSelected(e.RowHandle)) ||
 								this.detailView.SelectedRowsCount == 0)
 							{
-								if (e.GetType() == typeof(decimal))
+								if (this.detailView.Columns[summaryItem.FieldName].ColumnType == typeof(decimal))
 								{
 									e.TotalValue = Math.Min((decimal)e.TotalValue, (decimal)e.FieldValue);
 
@@ -2212,7 +2212,7 @@ namespace LannoTro.AdvancedSmartList
 							}
 							break;
 						case DevExpress.Data.CustomSummaryProcess.Start:
-							if (e.GetType() == typeof(decimal))
+							if (this.detailView.Columns[summaryItem.FieldName].ColumnType == typeof(decimal))
 							{
 								e.TotalValue = Decimal.MaxValue;
 							}
@@ -2222,7 +2222,7 @@ namespace LannoTro.AdvancedSmartList
 							}
 							break;
 						case DevExpress.Data.CustomSummaryProcess.Finalize:
-							if (e.GetType() == typeof(decimal))
+							if (this.detailView.Columns[summaryItem.FieldName].ColumnType == typeof(decimal))
 							{
 								if (e.TotalValue == null || (decimal)e.TotalValue == Decimal.MinValue)
 								{
@@ -2251,7 +2251,7 @@ namespace LannoTro.AdvancedSmartList
 								(this.detailView.SelectedRowsCount == 1 && !this.detailView.IsRowSelected(e.RowHandle)) ||
 								this.detailView.SelectedRowsCount == 0)
 							{
-								if (e.GetType() == typeof(decimal))
+								if (this.detailView.Columns[summaryItem.FieldName].ColumnType == typeof(decimal))
 								{
 									e.TotalValue = Math.Max((decimal)e.TotalValue, (decimal)e.FieldValue);
 								}
@@ -2275,7 +2275,7 @@ namespace LannoTro.AdvancedSmartList
 							}
 							break;
 						case DevExpress.Data.CustomSummaryProcess.Start:
-							if (e.GetType() == typeof(decimal))
+							if (this.detailView.Columns[summaryItem.FieldName].ColumnType == typeof(decimal))
 							{
 								e.TotalValue = Decimal.MinValue;
 							}
@@ -2285,7 +2285,7 @@ namespace LannoTro.AdvancedSmartList
 							}
 							break;
 						case DevExpress.Data.CustomSummaryProcess.Finalize:
-							if (e.GetType() == typeof(decimal))
+							if (this.detailView.Columns[summaryItem.FieldName].ColumnType == typeof(decimal))
 							{
 								if (e.TotalValue == null || (decimal)e.TotalValue == Decimal.MinValue)
 								{
