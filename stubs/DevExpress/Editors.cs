@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
@@ -78,7 +79,7 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>
-    /// A date picker whose EditValue may be empty (null); it then shows a blank field.
+    /// A date picker whose EditValue may be empty (null or DateTime.MinValue); it then shows a blank field.
     /// </summary>
     public class DateEdit : DateTimePicker
     {
@@ -89,6 +90,14 @@ namespace DevExpress.XtraEditors
         {
             Properties = new RepositoryItemDateEdit { OwnerEdit = this };
             Format = DateTimePickerFormat.Short;
+
+            // Mono's drop-down calendar (a private field) changes no value when the day it opened on is picked:
+            // on an empty edit that pick is taken here.
+            var calendar = typeof(DateTimePicker).GetField("month_calendar", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(this) as MonthCalendar;
+            if (calendar != null)
+            {
+                calendar.DateSelected += (s, e) => { if (Format == DateTimePickerFormat.Custom) OnValueChanged(EventArgs.Empty); };
+            }
         }
 
         public RepositoryItemDateEdit Properties { get; }
@@ -103,7 +112,7 @@ namespace DevExpress.XtraEditors
                 _setting = true;
                 try
                 {
-                    if (value is DateTime)
+                    if (value is DateTime && (DateTime)value != DateTime.MinValue)
                     {
                         DateTime date = (DateTime)value;
                         Value = date < MinDate ? MinDate : date > MaxDate ? MaxDate : date;
@@ -111,6 +120,8 @@ namespace DevExpress.XtraEditors
                     }
                     else
                     {
+                        // Empty (no value, or the null date DateTime.MinValue): the calendar opens on the current month.
+                        Value = DateTime.Today;
                         CustomFormat = " ";
                         Format = DateTimePickerFormat.Custom;
                     }
@@ -157,6 +168,13 @@ namespace DevExpress.XtraEditors
         {
             get { return Text; }
             set { Text = value == null ? "" : value.ToString(); }
+        }
+
+        /// <summary>As in the suite: it matches EditValue, so a value typed in the edit box changes it too.</summary>
+        public new object SelectedItem
+        {
+            get { return EditValue; }
+            set { EditValue = value; }
         }
     }
 }

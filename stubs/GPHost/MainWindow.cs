@@ -35,7 +35,9 @@ namespace GPHost
             }
 
             var window = new ToolStripMenuItem("&Window");
-            menu.Items.AddRange(new ToolStripItem[] { file, tools, _additional, window });
+            // The active window's Help items (DexMDIChildForm) merge into Help.
+            var help = new ToolStripMenuItem("&Help");
+            menu.Items.AddRange(new ToolStripItem[] { file, tools, _additional, window, help });
             menu.MdiWindowListItem = window;
             MainMenuStrip = menu;
             Controls.Add(menu);

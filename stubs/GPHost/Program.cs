@@ -11,6 +11,7 @@ namespace GPHost
         private static void Main()
         {
             Application.EnableVisualStyles();
+            DexMessageBox.ShowWithoutHostWindow = true;
             DexApplication app = Host.Start(Host.ReadSettings());
             using (var window = new MainWindow(app))
             {

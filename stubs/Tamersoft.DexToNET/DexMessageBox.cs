@@ -1,6 +1,7 @@
 // Stand-in of the host bridge (Tamersoft.DexToNET): the host's message box. A real MessageBox; every
 // message is recorded (Shown), and an answer queued by a test or a try (Answers) is returned instead of
-// showing the box, so unattended runs don't block; without a host window nothing is shown (answer None).
+// showing the box, so unattended runs don't block; without a host window nothing is shown (answer None),
+// unless the program runs for a person (ShowWithoutHostWindow).
 namespace Tamersoft.DexToNET
 {
     using System.Collections.Generic;
@@ -13,6 +14,12 @@ namespace Tamersoft.DexToNET
 
         /// <summary>Answers to give in turn instead of showing the box (test hook).</summary>
         public static readonly Queue<DialogResult> Answers = new Queue<DialogResult>();
+
+        /// <summary>
+        /// Set by the host program (GPHost.exe): a message shown while the host has no window (an add-in's start)
+        /// is shown without an owner. Tests leave it unset.
+        /// </summary>
+        public static bool ShowWithoutHostWindow;
 
         public static DialogResult Show(DexApplication application, string text)
         {
@@ -29,7 +36,7 @@ namespace Tamersoft.DexToNET
 
             // Without a host window (a test with nothing queued) no user is there to answer.
             Form owner = application != null ? application.MainWindow : null;
-            if (owner == null)
+            if (owner == null && !ShowWithoutHostWindow)
             {
                 return DialogResult.None;
             }

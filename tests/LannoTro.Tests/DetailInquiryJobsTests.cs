@@ -291,28 +291,31 @@ namespace LannoTro.Tests
             try
             {
                 using (var host = new HostFixture(s => s.AddIns = new List<string> { "LannoTro.AA.dll" }))
-                using (var hostWindow = new Form { IsMdiContainer = true })
+                using (var hostWindow = (Form)Activator.CreateInstance(typeof(GPHost.Host).Assembly.GetType("GPHost.MainWindow"),
+                    BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { host.App }, null))
                 using (var form = new DetailInquiryForm())
                 {
-                    // As in the host, the window is an MDI child of the host's window, so it becomes the active one.
-                    host.App.MainWindow = hostWindow;
+                    // As in the host, the window is an MDI child of the host's window, so it becomes the active one
+                    // and its Help items merge into the host's Help menu.
                     hostWindow.Show();
                     form.Show(host.App);
                     Application.DoEvents();
 
                     Message f1 = Message.Create(Find<TextBox>(form, "projectFromTextEdit").Handle, 0x100, (IntPtr)Keys.F1, IntPtr.Zero); // WM_KEYDOWN
                     Assert.True(Application.FilterMessage(ref f1));
-                    var help = (ToolStripMenuItem)form.MainMenuStrip.Items[0];
-                    help.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "&Contents").PerformClick();
-                    help.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "&Index").PerformClick();
+                    var help = (ToolStripMenuItem)hostWindow.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "&Help");
+                    foreach (string item in new[] { "&Window Help", "&Contents", "&Index" })
+                    {
+                        help.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == item).PerformClick();
+                    }
 
                     string topic = Path.Combine(host.Settings.RuntimePath, "AAforPT.chm") + "::/Using_Advanced_Analytics_Detail_Inquiry_window.htm";
-                    for (int wait = 0; wait < 100 && (!File.Exists(opened) || File.ReadAllLines(opened).Length < 3); wait++)
+                    for (int wait = 0; wait < 100 && (!File.Exists(opened) || File.ReadAllLines(opened).Length < 4); wait++)
                     {
                         System.Threading.Thread.Sleep(50);
                     }
 
-                    Assert.Equal(new[] { topic, topic, topic }, File.ReadAllLines(opened));
+                    Assert.Equal(new[] { topic, topic, topic, topic }, File.ReadAllLines(opened));
                     form.Close();
                     host.App.MainWindow = null;
                 }

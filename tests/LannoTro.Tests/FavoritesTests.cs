@@ -189,7 +189,10 @@ namespace LannoTro.Tests
                     Assert.Equal(new[] { "Second" }, Names(favorites));
                     Assert.Equal("Second", form._Favorite);
 
-                    Press(favorites, "Remove", "Second");
+                    // Typed in the name box's edit field (Mono's textbox_ctrl), not picked from its list.
+                    var edit = (TextBox)typeof(ComboBox).GetField("textbox_ctrl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find<ComboBoxEdit>(favorites, "cmbEdtName"));
+                    edit.Text = "Second";
+                    Assert.Equal(new[] { "Removed Successfully." }, Press(favorites, "Remove"));
                     Assert.Empty(Names(favorites));
                     Assert.Equal("", Find<TextBox>(favorites, "txtName").Text);
                     Assert.Equal("", form._Favorite);

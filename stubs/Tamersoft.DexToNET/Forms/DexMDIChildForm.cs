@@ -1,6 +1,6 @@
 // Stand-in of the host bridge (Tamersoft.DexToNET): a .NET form shown inside the host, as an MDI child of the
 // host stand-in's main window (a plain top-level form when no host window runs, as in tests). It carries the
-// host's Help menu (Window Help on F1, Contents, Index) as its MainMenuStrip.
+// host's Help menu (Window Help on F1, Contents, Index) as its MainMenuStrip, merged into the host window's.
 namespace Tamersoft.DexToNET.Forms
 {
     using System;
@@ -19,7 +19,6 @@ namespace Tamersoft.DexToNET.Forms
             help.DropDownItems.Add(new ToolStripMenuItem("&Index"));
             var menu = new MenuStrip { Visible = false };
             menu.Items.Add(help);
-            Controls.Add(menu);
             MainMenuStrip = menu;
         }
 
@@ -49,6 +48,13 @@ namespace Tamersoft.DexToNET.Forms
             if (LoadedInHostApplication != null)
             {
                 LoadedInHostApplication(this, EventArgs.Empty);
+            }
+
+            // The host window's menu takes the window's Help items once the add-in has had the window with them.
+            Controls.Add(MainMenuStrip);
+            if (MdiParent != null && MdiParent.MainMenuStrip != null)
+            {
+                ToolStripManager.Merge(MainMenuStrip, MdiParent.MainMenuStrip);
             }
         }
     }
