@@ -239,20 +239,20 @@ namespace LannoTro.GPFramework
 					using (IDbCommand command = connection.CreateCommand())
 					{
 						// ExecuteScalar returns the first column of the first row only. An empty
-						// table yields null rather than DBNull, and the short cast then throws
-						// inside the try block, which also leads to the regional fallback.
+						// table yields null rather than DBNull, which also leads to the regional
+						// fallback.
 						command.CommandText = "SELECT [FUNCRIDX] FROM [dbo].[MC40000]";
 						value = command.ExecuteScalar();
-						if (!DBNull.Value.Equals(value))
+						if (value != null && !DBNull.Value.Equals(value))
 						{
 							try
 							{
 								// The session currency lookup throws when the index is unknown.
 								// That case also falls back to regional settings instead of
-								// failing.
+								// failing; other failures are not cached.
 								_functionalCurrency = _session.Currencies[(short)value];
 							}
-							catch
+							catch (ArgumentOutOfRangeException)
 							{
 								_functionalCurrency = Currency.FromRegionalSettings;
 							}
@@ -829,9 +829,9 @@ namespace LannoTro.GPFramework
 						}
 
 						// The entry is stored under the caller's id string, while the index cache
-						// uses the currency's own Index value.
+						// uses the currency's own Index value, which may already be cached.
 						_currenciesById.Add(currencyId, currency);
-						_currenciesByIndex.Add(currency.Index, currency);
+						_currenciesByIndex[currency.Index] = currency;
 
 						return currency;
 					}

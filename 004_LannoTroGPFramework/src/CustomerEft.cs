@@ -87,9 +87,8 @@ namespace LannoTro.GPFramework
         }
 
         /// <summary>
-        /// Returns every EFT row in the table, each bound to this factory's customer, because the
-        /// query has no customer filter. If any read or conversion fails, it returns null rather
-        /// than a partial list.
+        /// Returns every EFT row of this factory's customer. If any read or conversion fails, it
+        /// returns null rather than a partial list.
         /// </summary>
         public List<CustomerEft> GetAll()
         {
@@ -102,12 +101,18 @@ namespace LannoTro.GPFramework
                 if (_customer.Company.Session.Version.Major >= 10) //Dynamics GP 2010
                 {                    
                     cmd.CommandText = "SELECT CUSTNMBR, EFTPrenoteDate AS ME_Date_Prenote_Done, EFTBankAcct AS ME_Receiving_Account, EFTTransitRoutingNo AS ME_Receiving_DFI, 0 AS ME_Prenote_Rejected, EFTTerminationDate AS ME_Termination_Date, INACTIVE AS EFT_INACTIVE " +
-                                      "FROM [dbo].[SY06000] ";
+                                      "FROM [dbo].[SY06000] WHERE [CUSTNMBR] = @CustomerNumberParam";
                 }
                 else
                 {
-                    cmd.CommandText = "SELECT * FROM [dbo].[ME147214]";
+                    cmd.CommandText = "SELECT * FROM [dbo].[ME147214] WHERE [CUSTNMBR] = @CustomerNumberParam";
                 }
+
+                IDbDataParameter param = cmd.CreateParameter();
+                param.ParameterName = "@CustomerNumberParam";
+                param.DbType = DbType.String;
+                param.Value = _customer.Number;
+                cmd.Parameters.Add(param);
 
                 try
                 {

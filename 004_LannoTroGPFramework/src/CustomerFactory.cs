@@ -229,19 +229,10 @@ namespace LannoTro.GPFramework
 			// The name CustomerEft here refers to the lazy factory property, so this lookup
 			// creates the factory during construction. The statement address code is preferred,
 			// and the primary address code is used only when the statement code is empty.
-			try
-			{
-				if (String.IsNullOrEmpty(_statementAddrCode))
-					_customerEft = CustomerEft.GetByNumber(_number, _addressCode);
-				else
-					_customerEft = CustomerEft.GetByNumber(_number, _statementAddrCode);
-			}
-			catch
-			{
-				// Any failure in the EFT lookup is swallowed, so a customer can always be
-				// constructed. The only trace left is a null Eft.
-				_customerEft = null;
-			}
+			if (String.IsNullOrEmpty(_statementAddrCode))
+				_customerEft = CustomerEft.GetByNumber(_number, _addressCode);
+			else
+				_customerEft = CustomerEft.GetByNumber(_number, _statementAddrCode);
 		}
 
 		#endregion

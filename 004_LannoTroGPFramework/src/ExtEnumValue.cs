@@ -69,15 +69,14 @@ namespace LannoTro.GPFramework
 			if (Object.ReferenceEquals(obj, this)) { return true; }
 			if (obj == null) { return false; }
 
-			// Equality goes by value only, but the hash uses the type and name. Two instances with
-			// equal values and different names are equal yet hash differently.
+			// Equality goes by value only, and so does the hash.
 			return (obj is ExtEnumValue<EnumType, ValueType>)
 				&& Comparer.Default.Compare(_value, (obj as ExtEnumValue<EnumType, ValueType>)._value) == 0;
 		}
 
 		public override int GetHashCode()
 		{
-			return (GetType().FullName + "." + _name).GetHashCode();
+			return EqualityComparer<ValueType>.Default.GetHashCode(_value);
 		}
 
 		public override string ToString()
@@ -131,14 +130,14 @@ namespace LannoTro.GPFramework
 
 		public static bool operator ==(ExtEnumValue<EnumType, ValueType> enumValue1, ExtEnumValue<EnumType, ValueType> enumValue2)
 		{
-			// Calls CompareTo on the left operand, so a null left side throws
-			// NullReferenceException.
+			// A null left side is equal only to null; otherwise CompareTo on the left operand decides.
+			if (Object.ReferenceEquals(enumValue1, null)) { return Object.ReferenceEquals(enumValue2, null); }
 			return ((IComparable)enumValue1).CompareTo(enumValue2) == 0;
 		}
 
 		public static bool operator !=(ExtEnumValue<EnumType, ValueType> enumValue1, ExtEnumValue<EnumType, ValueType> enumValue2)
 		{
-			return !(((IComparable)enumValue1).CompareTo(enumValue2) == 0);
+			return !(enumValue1 == enumValue2);
 		}
 
 		public static explicit operator bool(ExtEnumValue<EnumType, ValueType> enumValue)

@@ -49,9 +49,7 @@ namespace LannoTro.GPFramework
 					command.CommandText = "SELECT * FROM [dbo].[IV40400] WHERE [ITMCLSCD] = @ItemCodeParam";
 					
 					IDbDataParameter p = command.CreateParameter();
-					// The name differs in case from the one in the SQL text; it only matches where
-					// parameter names are compared case-insensitively.
-					p.ParameterName = "@itemCodeParam";
+					p.ParameterName = "@ItemCodeParam";
 					p.DbType = DbType.String;
 					p.Value = itemClassCode;
 					command.Parameters.Add(p);

@@ -125,16 +125,15 @@ namespace LannoTro.GPFramework
         }
 
         /// <summary>
-        /// Equality compares company and index only, ignoring TableValue. Rows with the same index
-        /// and different values therefore compare equal, and a hash set would keep only one of them
-        /// per index.
+        /// Equality compares company, index and TableValue. The hash uses the index alone, so equal
+        /// rows always hash alike.
         /// </summary>
         public override bool Equals(object obj)
         {
             if (obj is SalesUserDefinedTableSetup)
             {
                 SalesUserDefinedTableSetup cmp = (SalesUserDefinedTableSetup)obj;
-                return cmp._company.Equals(_company) && cmp._index.Equals(_index);
+                return cmp._company.Equals(_company) && cmp._index.Equals(_index) && cmp._tableValue.Equals(_tableValue);
             }
             return false;
         }

@@ -52,8 +52,7 @@ namespace LannoTro.GPFramework
 
                         param = cmd.CreateParameter();
                         param.ParameterName = "@SystemErrorMessageIdParam";
-                        param.DbType = DbType.Int16;
-                        // The id is sent as Int16, so numbers must fit in a short.
+                        param.DbType = DbType.Int32;
                         param.Value = systemErrorMessageId;
                         cmd.Parameters.Add(param);
 

@@ -85,7 +85,7 @@ namespace LannoTro.Tests
                 Assert.True(bayview.Eft.IsEFTInactive);
                 Assert.False(bayview.IsEft);
                 Assert.Equal("EFT is inactive", bayview.EFTError);
-                Assert.Equal(2, bayview.CustomerEft.GetAll().Count);
+                Assert.Equal(new[] { "BAYVIEW0001" }, bayview.CustomerEft.GetAll().Select(e => e.Number));
                 Assert.Equal(10, company.RmInfo.EftInfo.PrenoteDays);
             });
         }
@@ -101,6 +101,7 @@ namespace LannoTro.Tests
                 Assert.Equal("011000015", alpine.Eft.ReceivingDfi);
                 Assert.Equal(new DateTime(2009, 5, 1), alpine.Eft.DatePrenoteDone);
                 Assert.True(alpine.IsEft);
+                Assert.Equal(new[] { "ALPINE0001" }, alpine.CustomerEft.GetAll().Select(e => e.Number));
 
                 Customer bayview = company.Customers.GetByNumber("BAYVIEW0001");
                 Assert.False(bayview.Eft.IsEFTInactive);
@@ -165,7 +166,7 @@ namespace LannoTro.Tests
                 Assert.Equal(2, company.Comments.GetAll().Count);
 
                 Assert.Equal((short)1, company.SalesUserDefinedTableSetups.GetByIndexTableValue(1, "WEST").Index);
-                Assert.Equal(3, company.SalesUserDefinedTableSetups.GetAll().Count);
+                Assert.Equal(3, company.SalesUserDefinedTableSetups.GetAll().Distinct().Count());
                 Assert.Equal("Ground freight", company.ShippingMethodId.GetById("GROUND").Description);
                 Assert.Equal(2, company.ShippingMethodId.GetAll().Count);
                 Assert.Equal(new[] { "COD", "Net 10", "Net 30" }, company.PaymentTerms.GetAll().Select(t => t.Id).OrderBy(t => t));
@@ -266,6 +267,9 @@ namespace LannoTro.Tests
             Assert.Equal((byte)1, (byte)TrxCategory.Revenue);
             Assert.Equal("3", (string)ItemType.Kit);
             Assert.True(AmountType.Sales == (AmountType)1);
+            AmountType none = null;
+            Assert.True(none == null);
+            Assert.False(none != null);
             Assert.Equal("Est. Cost Labor", AmountType.EstCostLabor.ToString());
         }
 

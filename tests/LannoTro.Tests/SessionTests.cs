@@ -140,6 +140,16 @@ namespace LannoTro.Tests
         }
 
         [Fact]
+        public void ACurrencyLoadedByIndexIsFoundByItsIdInAnotherCase()
+        {
+            WithSession((app, session) =>
+            {
+                Currency dinars = session.Currencies[(short)1012];
+                Assert.Equal(dinars, session.Currencies["z-kwd"]);
+            });
+        }
+
+        [Fact]
         public void AnUnknownCurrencyThrows()
         {
             WithSession((app, session) =>
