@@ -307,6 +307,8 @@ namespace LannoTro.GPFramework
                 {
                     DexWindow switchCompanyWindow = _dexApp.MainProduct.Forms["Switch Company"].Windows["Switch Company"];
                     switchCompanyWindow.UnMapEvents(this);
+                    _dexApp.MainProduct.Forms["Switch Date"].Windows["SY_Set_User_Date"].UnMapEvents(this);
+                    _dexApp.MainProduct.Procedures["smChangeUserDate"].UnMapEvents(this);
                 }
                 catch
                 {
