@@ -1,9 +1,11 @@
 // Stand-in of DevExpress WinForms (DevExpress.XtraExport, DevExpress.XtraGrid.Export): exports
 // write a grid view's shown columns and rows (cell texts as the grid shows them) to a file: Excel
-// as tab-separated text, XML, an HTML table, or text in aligned columns.
+// (xls) as tab-separated text, Excel 2007 (xlsx) as a zip package holding that text, XML, an HTML
+// table, or text in aligned columns.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -29,16 +31,36 @@ namespace DevExpress.XtraExport
     }
 
     /// <summary>The Excel export: a header line of captions, then one line per row, tab separated.</summary>
+    public class ExportXlsProvider : ExportProviderBase
+    {
+        public ExportXlsProvider(string fileName) : base(fileName) { }
+
+        internal override void Write(List<GridColumn> columns, List<string[]> rows)
+        {
+            File.WriteAllText(FileName, Text(columns, rows), Encoding.UTF8);
+        }
+
+        internal static string Text(List<GridColumn> columns, List<string[]> rows)
+        {
+            StringBuilder text = new StringBuilder();
+            text.Append(string.Join("\t", columns.Select(c => c.GetCaption()))).Append("\r\n");
+            foreach (string[] row in rows) text.Append(string.Join("\t", row)).Append("\r\n");
+            return text.ToString();
+        }
+    }
+
+    /// <summary>The Excel 2007 export: a zip package, as xlsx files are, whose one entry holds the Excel export's text.</summary>
     public class ExportXlsxProvider : ExportProviderBase
     {
         public ExportXlsxProvider(string fileName) : base(fileName) { }
 
         internal override void Write(List<GridColumn> columns, List<string[]> rows)
         {
-            StringBuilder text = new StringBuilder();
-            text.Append(string.Join("\t", columns.Select(c => c.GetCaption()))).Append("\r\n");
-            foreach (string[] row in rows) text.Append(string.Join("\t", row)).Append("\r\n");
-            File.WriteAllText(FileName, text.ToString(), Encoding.UTF8);
+            using (ZipArchive package = new ZipArchive(File.Create(FileName), ZipArchiveMode.Create))
+            using (StreamWriter sheet = new StreamWriter(package.CreateEntry("sheet1.txt").Open(), Encoding.UTF8))
+            {
+                sheet.Write(ExportXlsProvider.Text(columns, rows));
+            }
         }
     }
 

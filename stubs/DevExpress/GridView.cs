@@ -82,6 +82,9 @@ namespace DevExpress.XtraGrid.Views.Base
         public abstract GridViewExportLink CreateExportLink(IExportProvider provider);
 
         /// <summary>Writes the shown rows and columns to the file as tab-separated text.</summary>
+        public abstract void ExportToXls(string filePath);
+
+        /// <summary>Writes the shown rows and columns to the file as a zip package holding tab-separated text.</summary>
         public abstract void ExportToXlsx(string filePath);
 
         public abstract void BeginInit();
@@ -1125,6 +1128,11 @@ namespace DevExpress.XtraGrid.Views.Grid
         public override GridViewExportLink CreateExportLink(IExportProvider provider)
         {
             return new GridViewExportLink(this, provider);
+        }
+
+        public override void ExportToXls(string filePath)
+        {
+            new GridViewExportLink(this, new ExportXlsProvider(filePath)).ExportTo(true);
         }
 
         public override void ExportToXlsx(string filePath)

@@ -116,6 +116,28 @@ namespace LannoTro.Tests
         }
 
         [Fact]
+        public void TheExcelExportToAnXlsFileWritesTheXlsFormatNotAnXlsxPackage()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "LannoTro.Export." + Guid.NewGuid().ToString("N") + ".xls");
+            try
+            {
+                WithWindow((host, form) =>
+                {
+                    RefreshAll(form);
+                    FileDialogAnswers.Enqueue(file);
+                    ToolBarButton(form, "Export").DropDownMenu.MenuItems[0].PerformClick();
+                    Assert.NotEqual("PK", new string(File.ReadAllText(file).Take(2).ToArray())); // xlsx is a zip package
+                    Assert.Contains("RCV-000219\t", File.ReadAllText(file));
+                });
+            }
+            finally
+            {
+                FileDialogAnswers.Clear();
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void PrintAndPrintPreviewShowTheGridsRowsInThePrintDialogAndThePreviewWindow()
         {
             WithWindow((host, form) =>
@@ -242,6 +264,14 @@ namespace LannoTro.Tests
                 accountLookup.ScrollingWindows["Account_Scroll"].Fields["Account Number"].Value = "000-1100-00";
                 accountLookup.Windows["Account_Lookup"].Close();
                 Assert.Equal("100-5200-01", Find<TextBox>(form, "accountToTextEdit").Text);
+
+                // Only the first segment typed: the lookup opens on it, and a pick fills the field.
+                Find<TextBox>(form, "accountToTextEdit").Text = "100";
+                Find<Button>(form, "accountToLookupButton").PerformClick();
+                Assert.Contains("component(1) of field '(L) Account Number' = \"100\";", DexScript.ExecutedScripts.Last().Text);
+                accountLookup.ScrollingWindows["Account_Scroll"].Fields["Account Number"].Value = "100-5100-01";
+                accountLookup.Windows["Account_Lookup"].Fields["Select Button"].OnChange();
+                Assert.Equal("100-5100-01", Find<TextBox>(form, "accountToTextEdit").Text);
             });
         }
 

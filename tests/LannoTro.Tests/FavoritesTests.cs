@@ -156,6 +156,17 @@ namespace LannoTro.Tests
         }
 
         [Fact]
+        public void ReadingTheInquiryForASaveLeavesTheGroupCurrencySummariesInTheView()
+        {
+            WithWindow((host, form) =>
+            {
+                // As Save reads it, before its write (on a failed write no pick adds them back).
+                form.GetSearchData();
+                Assert.Equal("AMOUNT,NETAMOUNT,CREDIT,DEBIT", string.Join(",", View(form).GroupSummary.Cast<GridSummaryItem>().Select(s => s.FieldName)));
+            });
+        }
+
+        [Fact]
         public void SavingTheSameNameAgainUpdatesIt()
         {
             WithWindow((host, form) =>

@@ -81,9 +81,10 @@ namespace LannoTro.AA
 						script.AppendEscapedString(accountSegments[i].Trim()); script.Append(";\r\n");
 					}
 					
-					// Indexes with the one-based main segment id. This requires the seed to have
-					// at least that many segments.
-					script.AppendFieldAssignment(lookupWindow.Fields["Main Account Segment"], accountSegments[accountInfo.MainSegment.Id - 1].Trim());
+					// Indexes with the one-based main segment id. A seed with fewer segments
+					// leaves the field as it is.
+					if(accountSegments.Length >= accountInfo.MainSegment.Id)
+						script.AppendFieldAssignment(lookupWindow.Fields["Main Account Segment"], accountSegments[accountInfo.MainSegment.Id - 1].Trim());
 				}
 
 				script.AppendFieldAssignment(lookupWindow.Fields["Display Series"], (short)displaySeries);

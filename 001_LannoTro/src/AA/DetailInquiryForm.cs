@@ -2521,10 +2521,12 @@ namespace LannoTro.AA
             Stream stream = new MemoryStream();
 
             // The standard group summaries are removed before the layout is saved, so the saved
-            // layout does not carry them. SetSearchData adds them back after restoring.
+            // layout does not carry them, and added back to the view afterwards. SetSearchData
+            // adds them back after restoring.
             ClearStandardGroupSummaries();
 
             detailView.SaveLayoutToStream(stream);
+            AddStandardGroupSummaries();
             stream.Position = 0;
             StreamReader reader = new StreamReader(stream, Encoding.UTF8);
 

@@ -345,11 +345,11 @@ namespace LannoTro.AA
                         parameter = cmd.CreateParameter();
                         parameter.ParameterName = "@NAME";
                         parameter.DbType = System.Data.DbType.String;
-                        parameter.Size = 30;
+                        parameter.Size = 31;
                         cmd.Parameters.Add(parameter);
-                        // The name bound for the delete comes from the selected list item, while
-                        // the checks and the current-name comparison below use the edit value.
-                        parameter.Value = cmbEdtName.SelectedItem.ToString().Trim();
+                        // The name bound for the delete is the edit value, as the checks and the
+                        // current-name comparison below use.
+                        parameter.Value = cmbEdtName.EditValue.ToString().Trim();
 
                         sql.Append(GetSql("GetCntByUserAndName"));
                         cmd.CommandText = sql.ToString();
@@ -399,9 +399,6 @@ namespace LannoTro.AA
                 MessageBox.Show("Please select a name.");
                 return;
             }
-            // The inquiry's current favourite is set before any query runs. It stays set even if
-            // the lookup below returns early or fails.
-            DetInqForm._Favorite = cmbEdtName.EditValue.ToString().Trim();
             GP.GPSession session = ThisApplication.GPSession;
             GP.Company company = session.CurrentCompany;
             IDbDataParameter parameter;
@@ -442,6 +439,9 @@ namespace LannoTro.AA
                             return;
                         }
 
+                        // The inquiry's current favourite is set only once the name is found. It
+                        // stays set even if the fetch below fails.
+                        DetInqForm._Favorite = cmbEdtName.EditValue.ToString().Trim();
                         sql = sql.Remove(0, sql.Length);
                         sql.Append(GetSql("FetchSearch"));
                         cmd.CommandText = sql.ToString();

@@ -455,6 +455,8 @@ namespace LannoTro.AA
 			}
 
 			DexForm actaForm = HostApplication.Products[PT].Forms["PT_Advanced_Analytics"];
+			// As with the menu item, the handler is removed first, so it is never added twice.
+			actaForm.Closed -= new EventHandler(detailInquiry_ExtrasMenuClick);
 			if(IsAARegistered)
 			{
 				try

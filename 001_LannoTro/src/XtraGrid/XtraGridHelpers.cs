@@ -67,10 +67,10 @@ namespace LannoTro.XtraGrid
             switch (fileType)
             {
                 case ExportFileType.Xls:
-                    // For Xls the view writes the file directly with ExportToXlsx, and afterwards
-                    // the export link below also runs with an Xlsx provider on the same file name.
-                    provider = new ExportXlsxProvider (fileName);
-                    gridControl.MainView.ExportToXlsx (fileName);
+                    // For Xls the view writes the file directly with ExportToXls, and afterwards
+                    // the export link below also runs with an Xls provider on the same file name.
+                    provider = new ExportXlsProvider (fileName);
+                    gridControl.MainView.ExportToXls (fileName);
                     break;
                 case ExportFileType.Xml:
                     provider = new ExportXmlProvider(fileName);
