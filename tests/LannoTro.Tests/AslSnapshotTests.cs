@@ -184,6 +184,7 @@ namespace LannoTro.Tests
 
                 string dataScript = DexScript.ExecutedScripts.Single(s => s.Text.Contains("ListView_ItemCount")).Text;
                 Assert.Contains("lCurrency = ListView_ItemGetCurrencySubitem(ASI_ExplorerListView, lItem, 2);", dataScript);
+                Assert.Contains("lCurrency = ListView_ItemGetCurrencySubitem(ASI_ExplorerListView, lItem, 4);", dataScript);
                 Assert.Contains("DexToNET_Return(3, ListView_ItemGetDateSubitem(ASI_ExplorerListView, lItem, 3));", dataScript);
             }
         }
@@ -260,6 +261,28 @@ namespace LannoTro.Tests
             }
         }
 
+        /// <summary>Presses the form's Excel export item: the lines of the sheet that the Excel stand-in writes.</summary>
+        private static string[] ExportToExcel(Control form, string item)
+        {
+            TextWriter console = Console.Out;
+            var printed = new StringWriter();
+            Console.SetOut(printed);
+            try
+            {
+                ToolbarItem(form, item).PerformClick();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            // The Excel stand-in, made visible, writes the sheet to a file and prints its path.
+            string path = printed.ToString().Trim().Substring("Excel sheet written to ".Length);
+            string[] lines = File.ReadAllLines(path);
+            File.Delete(path);
+            return lines;
+        }
+
         [Theory]
         [InlineData("Export with currency symbol", "$")]
         [InlineData("Export without currency symbol", "")]
@@ -267,20 +290,6 @@ namespace LannoTro.Tests
         {
             WithSnapshot((snapshot, source) =>
             {
-                TextWriter console = Console.Out;
-                var printed = new StringWriter();
-                Console.SetOut(printed);
-                try
-                {
-                    ToolbarItem(snapshot, item).PerformClick();
-                }
-                finally
-                {
-                    Console.SetOut(console);
-                }
-
-                // The Excel stand-in, made visible, writes the sheet to a file and prints its path.
-                string path = printed.ToString().Trim().Substring("Excel sheet written to ".Length);
                 string Date(int month, int day) => new DateTime(2017, month, day).ToString();
                 Assert.Equal(new[]
                 {
@@ -289,9 +298,34 @@ namespace LannoTro.Tests
                     "ALTONMAN0001\t" + symbol + "980.00\t" + Date(4, 2) + "\t5",
                     "AARONFIT0001\t" + symbol + "1,250.50\t" + Date(3, 1) + "\t3",
                     "Count=3\tSum=" + symbol + "17,230.50\t\t",
-                }, File.ReadAllLines(path));
-                File.Delete(path);
+                }, ExportToExcel(snapshot, item));
             });
+        }
+
+        [Theory]
+        [InlineData("Export with currency symbol", "$")]
+        [InlineData("Export without currency symbol", "")]
+        public void TheOverlaysExcelExportKeepsNegativeAmountsAndPutsFootersUnderTheirColumns(string item, string symbol)
+        {
+            using (Start())
+            using (EmbeddedSmartListGridControl overlay = OpenOverlay())
+            {
+                var view = (GridView)overlay.Grid.MainView;
+                view.Columns["Line Count"].VisibleIndex = 0;
+                view.Columns["Document Date"].Visible = false;
+                ChooseFooter(view, "Document Amount", GridStringId.MenuFooterSum);
+                ChooseFooter(view, "Customer Number", GridStringId.MenuFooterCount);
+
+                Assert.Equal(new[]
+                {
+                    "Line Count\tCustomer Number\tDocument Amount",
+                    "3\tAARONFIT0001\t" + symbol + "1,250.50",
+                    "1\tADAMPARK0001\t-" + symbol + "75.25",
+                    "5\tALTONMAN0001\t" + symbol + "980.00",
+                    "12\tBAKERSEM0001\t" + symbol + "15,000.00",
+                    "\tCount=4\tSum=" + symbol + "17,155.25",
+                }, ExportToExcel(overlay, item));
+            }
         }
 
         [Fact]

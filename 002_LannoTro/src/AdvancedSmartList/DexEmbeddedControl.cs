@@ -385,15 +385,17 @@ namespace LannoTro.AdvancedSmartList
 		}
 
 		/// <summary>
-		/// The hook and the cache are only torn down when the set of registered forms becomes
-		/// empty. A form that was never registered only triggers teardown if the set is already
-		/// empty.
+		/// The cache is emptied whenever a registered form leaves, since the handles of its
+		/// windows can be reused. The hook and the cache are only torn down when the set of
+		/// registered forms becomes empty. A form that was never registered only triggers teardown
+		/// if the set is already empty.
 		/// </summary>
 		private static void UnHookDex(DexEmbeddedControl form)
 		{
 			if (_aslFormsByForm.ContainsKey(form))
 			{
 				_aslFormsByForm.Remove(form);
+				_windowTypeByHandle.Clear();
 			}
 
 			if ((_aslFormsByForm.Count < 1) && (_hookedDexApplication != null))
@@ -550,7 +552,7 @@ namespace LannoTro.AdvancedSmartList
 		/// Caches the answer for each handle: a WeakReference when the handle belongs to a
 		/// registered form, or the "OTHER" marker when it does not. A marker is never refreshed, so
 		/// a handle first seen before its form was registered stays "OTHER" until UnHookDex
-		/// discards the whole cache. A collected control yields false without re-checking.
+		/// empties the cache. A collected control yields false without re-checking.
 		/// </summary>
 		private static bool IsASLWindow(IntPtr handle, out Control control)
 		{

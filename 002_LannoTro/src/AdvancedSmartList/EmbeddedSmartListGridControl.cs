@@ -619,7 +619,8 @@ namespace LannoTro.AdvancedSmartList
 				// hide the first column since it is the internal row index
 				gridView.Columns[0].VisibleIndex = -1;
 
-				// set up all of the columns
+				// set up all of the columns; the group sums of an earlier refresh are dropped first
+				gridView.GroupSummary.Clear();
 				for(int i = 1; i < gridView.Columns.Count; i++)
 				{
 					gridView.Columns[i].Caption = table.Columns[i].Caption;
@@ -1490,13 +1491,12 @@ namespace LannoTro.AdvancedSmartList
 							}
 							else if (obj is decimal)
 							{
-								// The currency symbol is taken from the sibling formatted column
-								// by removing digits, dots and commas. For example, "$1,234.50"
-								// leaves "$". Because the value is replaced for every decimal
-								// cell, CurOfNumFmtString ends up holding what was found in the
-								// last decimal cell written.
-								CurOfNumFmtString = System.Text.RegularExpressions.Regex.Replace(row.ItemArray[gridGroupColumnsIndexArray[dataColumn] + 1].ToString(), @"[\d.,]", string.Empty);
-								if (row.ItemArray[gridGroupColumnsIndexArray[dataColumn] + 1].ToString().Contains(CurOfNumFmtString))
+								// The cell's currency symbol is taken from the sibling formatted
+								// column by removing digits, dots, commas and the minus sign. For
+								// example, "-$1,234.50" leaves "$". CurOfNumFmtString keeps the
+								// session's symbol for the footer summaries.
+								string cellSymbol = System.Text.RegularExpressions.Regex.Replace(row.ItemArray[gridGroupColumnsIndexArray[dataColumn] + 1].ToString(), @"[\d.,\-]", string.Empty);
+								if (row.ItemArray[gridGroupColumnsIndexArray[dataColumn] + 1].ToString().Contains(cellSymbol))
 								{
 									// A cell that contains its symbol is exported as the formatted
 									// text rather than the raw decimal. Without currency symbols,
@@ -1504,9 +1504,9 @@ namespace LannoTro.AdvancedSmartList
 									obj = row.ItemArray[gridGroupColumnsIndexArray[dataColumn] + 1];
 									if (!CurrencySymbol)
 									{
-										if (CurOfNumFmtString.Length > 0)
+										if (cellSymbol.Length > 0)
 										{
-											obj = obj.ToString().Replace(CurOfNumFmtString, "");
+											obj = obj.ToString().Replace(cellSymbol, "");
 										}
 									}
 								}
@@ -1644,19 +1644,22 @@ namespace LannoTro.AdvancedSmartList
 					{
 
 						summaryItem = gridView.Columns[gridView.GroupSummary[GridSummaryItemIndex].FieldName].SummaryItem;
-						// Footer summaries that are null or read "0" are left out of the sheet.
-						if (summaryItem.SummaryValue != null && summaryItem.SummaryValue.ToString().Equals("0") == false)
+						// Footer summaries that are null or read "0", and those of columns not
+						// exported, are left out of the sheet.
+						int excelColumn;
+						if (summaryItem.SummaryValue != null && summaryItem.SummaryValue.ToString().Equals("0") == false
+							&& ColumnIndexFromFieldName.TryGetValue(gridView.GroupSummary[GridSummaryItemIndex].FieldName, out excelColumn))
 						{
 							if (CurrencySymbol == false)
 							{
-								xlWorksheet.Cells[AggRowIndexCount, GridSummaryItemIndex + 1] = summaryItem.SummaryValue.ToString().Replace(CurOfNumFmtString, "");
+								xlWorksheet.Cells[AggRowIndexCount, excelColumn] = summaryItem.SummaryValue.ToString().Replace(CurOfNumFmtString, "");
 							}
 							else
 							{
-								xlWorksheet.Cells[AggRowIndexCount, GridSummaryItemIndex + 1] = summaryItem.SummaryValue.ToString();
+								xlWorksheet.Cells[AggRowIndexCount, excelColumn] = summaryItem.SummaryValue.ToString();
 							}
 
-							Microsoft.Office.Interop.Excel.Range xlSummaryCell = (Microsoft.Office.Interop.Excel.Range)xlCellRange[AggRowIndexCount, GridSummaryItemIndex + 1];
+							Microsoft.Office.Interop.Excel.Range xlSummaryCell = (Microsoft.Office.Interop.Excel.Range)xlCellRange[AggRowIndexCount, excelColumn];
 							xlSummaryCell.Font.Bold = true;
 						}
 					}
@@ -1711,6 +1714,7 @@ namespace LannoTro.AdvancedSmartList
 				this._smartList.CurrentFavoriteChanged -= new EventHandler(this._smartList_CurrentFavoriteChanged);
 				this._smartList.FavoritesWindowClosing -= new CancelEventHandler(this._smartList_FavoritesWindowClosing);
 				this._smartList.FavoritesWindowButtonPressed -= new EventHandler(this._smartList_FavoritesWindowButtonPressed);
+				this._smartList.Closed -= new EventHandler(this._smartList_Closed);
 			}
 			if (this._xtraHelper != null)
 			{
@@ -1751,7 +1755,6 @@ namespace LannoTro.AdvancedSmartList
 			this._smartList.CurrentFavoriteChanged += new EventHandler(this._smartList_CurrentFavoriteChanged);
 			this._smartList.UpdateFavoriteFromListView += new EventHandler(this._smartList_UpdateFavoriteFromListView);
 			this._smartList.FavoritesWindowClosing += new System.ComponentModel.CancelEventHandler(this._smartList_FavoritesWindowClosing);
-			// Closed is not removed in Dispose, unlike the other SmartList events subscribed here.
 			this._smartList.Closed += new EventHandler(this._smartList_Closed);
 			this._smartList.FavoritesWindowButtonPressed += new EventHandler(this._smartList_FavoritesWindowButtonPressed);
 
@@ -1852,6 +1855,7 @@ namespace LannoTro.AdvancedSmartList
 				// Any other save level stores nothing.
 				default:
 					// Nothing to save, per ASL spec.
+					this._asiLastButtonClicked = null;
 					return;
 			}
 
@@ -1883,6 +1887,8 @@ namespace LannoTro.AdvancedSmartList
 					HostApplication.DbStorage.DeleteStore(scope, storeType, storeId);
 				}
 			}
+			// The button is acted on once; a later close without a button press changes nothing.
+			this._asiLastButtonClicked = null;
 		}
 		#endregion
 

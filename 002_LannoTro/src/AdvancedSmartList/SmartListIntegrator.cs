@@ -405,7 +405,7 @@ namespace LannoTro.AdvancedSmartList
 						case SmartListDatatype.Integer:
 						case SmartListDatatype.LongInteger:
 							script.Append("lString = ListView_ItemGetSubitem(ASI_ExplorerListView, lItem, " + Convert.ToString(colIndex) + ");\r\n");
-							script.Append("lCurrency = ListView_ItemGetData(ASI_ExplorerListView, lItem );\r\n");
+							script.Append("lCurrency = ListView_ItemGetCurrencySubitem(ASI_ExplorerListView, lItem, " + Convert.ToString(colIndex) + ");\r\n");
 							script.AddCurrencyReturnStatement("lCurrency");
 							script.AddStringReturnStatement("lString");
 							returnIndex += 2;
@@ -455,7 +455,7 @@ namespace LannoTro.AdvancedSmartList
 
 		internal void SelectRow(int rowIndex)
 		{
-			ListViewUtil.SelectRow(this._listViewHandle, (IntPtr)rowIndex);
+			ListViewUtil.SelectRow(this.ListViewHandle, (IntPtr)rowIndex);
 		}
 		#endregion
 
@@ -465,13 +465,13 @@ namespace LannoTro.AdvancedSmartList
 		/// </summary>
 		public void Dispose()
 		{
-			// The tree view and favorites window handlers are unmapped only when
-			// CompleteInitialization has run.
+			// The tree view handler is unmapped only when CompleteInitialization has run; the
+			// favorites window handlers, mapped in the constructor, always are.
 			if (this._initialized)
 			{
 				this.ExplorerWindow.Fields["ASI_ExplorerTreeView"].ValueChanged -= new EventHandler(smartListExplorerTreeView_ValueChanged);
-				this.FavoritesWindow.UnMapEvents(this);
 			}
+			this.FavoritesWindow.UnMapEvents(this);
 
 			// Errors while unmapping are ignored. The list is then left uncleared.
 			try
