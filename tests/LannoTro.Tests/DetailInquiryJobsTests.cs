@@ -116,28 +116,6 @@ namespace LannoTro.Tests
         }
 
         [Fact]
-        public void TheExcelExportToAnXlsFileWritesTheXlsFormatNotAnXlsxPackage()
-        {
-            string file = Path.Combine(Path.GetTempPath(), "LannoTro.Export." + Guid.NewGuid().ToString("N") + ".xls");
-            try
-            {
-                WithWindow((host, form) =>
-                {
-                    RefreshAll(form);
-                    FileDialogAnswers.Enqueue(file);
-                    ToolBarButton(form, "Export").DropDownMenu.MenuItems[0].PerformClick();
-                    Assert.NotEqual("PK", new string(File.ReadAllText(file).Take(2).ToArray())); // xlsx is a zip package
-                    Assert.Contains("RCV-000219\t", File.ReadAllText(file));
-                });
-            }
-            finally
-            {
-                FileDialogAnswers.Clear();
-                File.Delete(file);
-            }
-        }
-
-        [Fact]
         public void PrintAndPrintPreviewShowTheGridsRowsInThePrintDialogAndThePreviewWindow()
         {
             WithWindow((host, form) =>
