@@ -51,7 +51,7 @@ namespace LannoTro.Tests
             { "Z-US$", (short)1007, "US Dollars", "$", (short)1, (short)0, (short)0, (short)0, false, (short)1, (short)0, (short)0, (short)2, (short)3, (short)3, "USD", (short)0 };
 
         /// <summary>The host with ASL loaded; its SmartList explorer shows the user's favorite "Open invoices" (saved at the user level, 4).</summary>
-        private static HostFixture Start()
+        private static HostFixture Start(object[][] rows = null)
         {
             var host = new HostFixture(s => s.AddIns = new List<string> { "LannoTro.AdvancedSmartList.dll" });
             DexScript.HostAnswers = script =>
@@ -64,7 +64,7 @@ namespace LannoTro.Tests
 
                 if (text.Contains("ListView_ItemCount"))
                 {
-                    return Rows.SelectMany(r => r).Select(v => new[] { v }).ToList();
+                    return (rows ?? Rows).SelectMany(r => r).Select(v => new[] { v }).ToList();
                 }
 
                 if (text.Contains("TreeView_GetSelectedNode"))
@@ -138,9 +138,9 @@ namespace LannoTro.Tests
         }
 
         /// <summary>Runs the job on the snapshot that the overlay's Snapshot button opens of the user's view of the list.</summary>
-        private static void WithSnapshot(Action<SnapshotForm, GridView> job)
+        private static void WithSnapshot(Action<SnapshotForm, GridView> job, object[][] rows = null)
         {
-            using (Start())
+            using (Start(rows))
             using (EmbeddedSmartListGridControl overlay = OpenOverlay())
             {
                 GridView source = Customize(overlay.Grid);
@@ -159,6 +159,39 @@ namespace LannoTro.Tests
         private static GridView SnapshotView(SnapshotForm snapshot)
         {
             return (GridView)Descendants(snapshot).OfType<GridControl>().Single().MainView;
+        }
+
+        /// <summary>The list's rows with values changed: each change's row and column set to its value.</summary>
+        private static object[][] RowsWith(params (int Row, int Column, object Value)[] changes)
+        {
+            object[][] rows = Rows.Select(r => r.ToArray()).ToArray();
+            foreach (var change in changes)
+            {
+                rows[change.Row][change.Column] = change.Value;
+            }
+            return rows;
+        }
+
+        /// <summary>Presses the snapshot's Print Preview and closes the preview: the footers printed, by caption.</summary>
+        private static string[] PrintedFooters(SnapshotForm snapshot)
+        {
+            EventHandler idle = null;
+            idle = (sender, e) =>
+            {
+                PrintPreviewDialog preview = Application.OpenForms.OfType<PrintPreviewDialog>().FirstOrDefault(f => f.Visible);
+                if (preview != null)
+                {
+                    Application.Idle -= idle;
+                    preview.Close();
+                }
+            };
+            Application.Idle += idle;
+            ToolbarItem(snapshot, "Print Preview").PerformClick();
+
+            // The snapshot prints through a hidden helper form's copy of its grid.
+            var helper = (Form)typeof(SnapshotForm).GetField("_xtraHelper", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(snapshot);
+            GridView printed = (GridView)Descendants(helper).OfType<GridControl>().Single().MainView;
+            return printed.VisibleColumns.Select(c => c.Caption + " " + c.SummaryItem.SummaryValue).ToArray();
         }
 
         [Fact]
@@ -244,6 +277,62 @@ namespace LannoTro.Tests
                 view.ClearSelection();
                 ChooseFooter(view, "Document Amount", GridStringId.MenuFooterSum);
                 Assert.Equal("Sum=$17,230.50", amount.SummaryItem.SummaryValue);
+
+                // A single selected row, as a click leaves it, is not a selection to sum over.
+                view.SelectRow(1);
+                Assert.Equal("Count=3", view.Columns["Customer Number"].SummaryItem.SummaryValue);
+                Assert.Equal("Sum=$17,230.50", amount.SummaryItem.SummaryValue);
+            });
+        }
+
+        [Fact]
+        public void AnAmountWithoutListTextKeepsItsSummaryFormatAndIsDrawn()
+        {
+            // The host gave no text for the first row's amount.
+            WithSnapshot((snapshot, source) =>
+            {
+                Assert.Equal("Sum=$17,230.50", source.Columns["Document Amount"].SummaryItem.SummaryValue);
+                Assert.Equal("Sum=$17,230.50", SnapshotView(snapshot).Columns["Document Amount"].SummaryItem.SummaryValue);
+                SnapshotView(snapshot).Columns["Document Amount"].BestFit(); // the column menu's Best Fit measures every cell's text
+            }, RowsWith((0, 2, null)));
+        }
+
+        [Fact]
+        public void MinAndMaxFootersOnScreenAndInPrintCompareDatesAsDatesAndShowTheCurrency()
+        {
+            // The first customer's document is of the year before; the second's has the host's empty date (1900), which the list shows blank.
+            WithSnapshot((snapshot, source) =>
+            {
+                GridView view = SnapshotView(snapshot);
+                view.ClearSorting();
+                ChooseFooter(view, "Document Date", GridStringId.MenuFooterMin);
+                ChooseFooter(view, "Document Amount", GridStringId.MenuFooterMin);
+                string earliest = "Min=" + new DateTime(2016, 12, 31);
+                Assert.Equal(earliest, view.Columns["Document Date"].SummaryItem.SummaryValue);
+                Assert.Equal(new[] { "Customer Number Count=3", "Document Amount Min=$980.00", "Document Date " + earliest, "Line Count " }, PrintedFooters(snapshot));
+
+                ChooseFooter(view, "Document Date", GridStringId.MenuFooterMax);
+                string latest = "Max=" + new DateTime(2017, 4, 10);
+                Assert.Equal(latest, view.Columns["Document Date"].SummaryItem.SummaryValue);
+                Assert.Contains("Document Date " + latest, PrintedFooters(snapshot));
+            }, RowsWith((0, 3, new DateTime(2016, 12, 31)), (2, 3, new DateTime(1900, 1, 1))));
+        }
+
+        [Fact]
+        public void MinAndMaxFootersOfAnEmptySnapshotAreZero()
+        {
+            WithSnapshot((snapshot, source) =>
+            {
+                SnapshotView(snapshot).Columns["Document Amount"].FilterInfo = new ColumnFilterInfo("[Document Amount] > 100000m", "Document Amount > 100000");
+                using (SnapshotForm empty = TakeSnapshot(snapshot))
+                {
+                    GridView view = SnapshotView(empty);
+                    ChooseFooter(view, "Document Amount", GridStringId.MenuFooterMax);
+                    Assert.Equal("Max=0", view.Columns["Document Amount"].SummaryItem.SummaryValue);
+                    ChooseFooter(view, "Document Amount", GridStringId.MenuFooterMin);
+                    Assert.Equal("Min=0", view.Columns["Document Amount"].SummaryItem.SummaryValue);
+                    Assert.Contains("Document Amount Min=0", PrintedFooters(empty));
+                }
             });
         }
 
@@ -299,6 +388,18 @@ namespace LannoTro.Tests
                     "AARONFIT0001\t" + symbol + "1,250.50\t" + Date(3, 1) + "\t3",
                     "Count=3\tSum=" + symbol + "17,230.50\t\t",
                 }, ExportToExcel(snapshot, item));
+            });
+        }
+
+        [Fact]
+        public void ExcelExportWritesEachTotalUnderItsColumn()
+        {
+            WithSnapshot((snapshot, source) =>
+            {
+                SnapshotView(snapshot).Columns["Document Date"].VisibleIndex = 0;
+                string[] lines = ExportToExcel(snapshot, "Export with currency symbol");
+                Assert.Equal("Document Date\tCustomer Number\tDocument Amount\tLine Count", lines[0]);
+                Assert.Equal("\tCount=3\tSum=$17,230.50\t", lines.Last());
             });
         }
 

@@ -125,8 +125,12 @@ namespace LannoTro.AdvancedSmartList
 			for (int i = 0; i < table.Rows.Count; i += inc)
 			{
 				DataRow row = table.Rows[i];
-				// A DBNull cell gives null here, and the IndexOf call below then throws.
+				// A DBNull cell gives null here; it shows no text to read a format from.
 				string value = row[column] as string;
+				if (value == null)
+				{
+					continue;
+				}
 
 				// An empty functional currency symbol is found at index 0 in every string, so this
 				// branch would then match the first sampled row.

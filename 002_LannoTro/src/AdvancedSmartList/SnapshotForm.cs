@@ -105,9 +105,9 @@ namespace LannoTro.AdvancedSmartList
             {
                 GridView mainView = detailGridControl.MainView as GridView;
                 // Display text comes from the companion column, named as the field name plus a
-                // fixed suffix. Its value is cast to string, so that column must hold preformatted
-                // text.
-                e.DisplayText = (string)mainView.GetRowCellValue(e.RowHandle, detailView.Columns[e.Column.FieldName + "F2CF3CC-53C4-4806-B78F-76D55DC283"]); 
+                // fixed suffix, which holds preformatted text; a cell without text keeps the value's
+                // own display text.
+                e.DisplayText = mainView.GetRowCellValue(e.RowHandle, detailView.Columns[e.Column.FieldName + "F2CF3CC-53C4-4806-B78F-76D55DC283"]) as string ?? e.DisplayText; 
             }
         }
 
@@ -120,6 +120,7 @@ namespace LannoTro.AdvancedSmartList
                 {
                     DXMenuItem menuItem = ((DXSubMenuItem)e.Menu).Items[i];
                     if (menuItem.Tag.Equals(DevExpress.XtraGrid.Localization.GridStringId.MenuFooterCopySummary) ||
+                        menuItem.Tag.Equals(DevExpress.XtraGrid.Localization.GridStringId.MenuColumnSortAscending) ||
                         menuItem.Tag.Equals(DevExpress.XtraGrid.Localization.GridStringId.MenuColumnSortDescending))
                     {
                         ((DXSubMenuItem)e.Menu).Items.RemoveAt(i);
@@ -356,24 +357,24 @@ namespace LannoTro.AdvancedSmartList
                                 {
                                     e.TotalValue = Math.Min((decimal)e.TotalValue, (decimal)e.FieldValue);
                                 }
-                                else
+                                else if (e.FieldValue != DBNull.Value) // an empty cell holds no value to compare
                                 {
                                     // Assume we're dealing with a string column
                                     try
                                     {
                                         // The value is first compared numerically. If either side
-                                        // does not convert, the catch falls back to an ordinal
-                                        // string comparison.
+                                        // does not convert, the catch compares the values as they
+                                        // are: dates as dates, text as text.
                                         if (e.TotalValue.ToString() == String.Empty || Convert.ToDecimal(e.FieldValue) < Convert.ToDecimal(e.TotalValue))
                                         {
-                                            e.TotalValue = e.FieldValue.ToString();
+                                            e.TotalValue = e.FieldValue;
                                         }
                                     }
                                     catch // Fallback
                                     {
-                                        if (e.TotalValue.ToString() == String.Empty || e.FieldValue.ToString().CompareTo(e.TotalValue.ToString()) < 0)
+                                        if (e.TotalValue.ToString() == String.Empty || Comparer.Default.Compare(e.FieldValue, e.TotalValue) < 0)
                                         {
-                                            e.TotalValue = e.FieldValue.ToString();
+                                            e.TotalValue = e.FieldValue;
                                         }
                                     }
                                 }                                
@@ -383,9 +384,9 @@ namespace LannoTro.AdvancedSmartList
                         case CustomSummaryProcess.Finalize:
                             if (detailView.Columns[sumItem.FieldName].ColumnType == typeof(Decimal))
                             {
-                                if (e.TotalValue == null || (decimal)e.TotalValue == Decimal.MinValue)
+                                if (e.TotalValue == null || (decimal)e.TotalValue == Decimal.MaxValue)
                                 {
-                                    // Set the TotalValue to 0 if it's Decimal.MinValue OR if it's null and the user changed the selection
+                                    // Set the TotalValue to 0 if it's still Decimal.MaxValue (no row was taken) OR if it's null and the user changed the selection
                                     e.TotalValue = 0M;
                                 }
                                 e.TotalValue = ThisApplication.GetMessage(MessageId.SummaryPrefixMin) + options.FormatValue((decimal)e.TotalValue);
@@ -428,23 +429,23 @@ namespace LannoTro.AdvancedSmartList
                                 {
                                     e.TotalValue = Math.Max((decimal)e.TotalValue, (decimal)e.FieldValue);
                                 }
-                                else
+                                else if (e.FieldValue != DBNull.Value) // an empty cell holds no value to compare
                                 {
                                     // Assume we're dealing with a string column
                                     try
                                     {
-                                        // The same numeric-then-string comparison as the minimum
-                                        // branch, with the sense reversed.
+                                        // The same comparison as the minimum branch, with the
+                                        // sense reversed.
                                         if (e.TotalValue.ToString() == String.Empty || Convert.ToDecimal(e.FieldValue) > Convert.ToDecimal(e.TotalValue))
                                         {
-                                            e.TotalValue = e.FieldValue.ToString();
+                                            e.TotalValue = e.FieldValue;
                                         }
                                     }
                                     catch // Fallback
                                     {
-                                        if (e.TotalValue.ToString() == String.Empty || e.FieldValue.ToString().CompareTo(e.TotalValue.ToString()) > 0)
+                                        if (e.TotalValue.ToString() == String.Empty || Comparer.Default.Compare(e.FieldValue, e.TotalValue) > 0)
                                         {
-                                            e.TotalValue = e.FieldValue.ToString();
+                                            e.TotalValue = e.FieldValue;
                                         }
                                     }
                                 }
@@ -541,13 +542,13 @@ namespace LannoTro.AdvancedSmartList
 
                         case CustomSummaryProcess.Calculate:
                             // Calculate interim summaries
-                            if (detailView.SelectedRowsCount == 0 || (detailView.SelectedRowsCount == 1 && !detailView.IsRowSelected(e.RowHandle)))
+                            if (detailView.SelectedRowsCount == 0 || detailView.SelectedRowsCount == 1)
                             {
                                 e.TotalValue = (int)e.TotalValue + 1;
                             }
-                            else
+                            else if (detailView.IsRowSelected(e.RowHandle))
                             {
-                                e.TotalValue = detailView.SelectedRowsCount;
+                                e.TotalValue = (int)e.TotalValue + 1;
                             }
                             break;
 
@@ -887,15 +888,17 @@ namespace LannoTro.AdvancedSmartList
                     if (type == SummaryItemType.None)
                     {
                         gsi = view.Columns[view.GroupSummary[i].FieldName].SummaryItem;
-                        // Only the column footer value is written, and only when it is not "0".
-                        if (gsi.SummaryValue != null && !gsi.SummaryValue.ToString().Equals("0"))
+                        // Only the column footer value is written, under its column's Excel column, and only when it
+                        // is not "0" and the column is exported.
+                        int excelColumn;
+                        if (gsi.SummaryValue != null && !gsi.SummaryValue.ToString().Equals("0") && grid2Excel.TryGetValue(view.GroupSummary[i].FieldName, out excelColumn))
                         {
                             if (CurrencySymbol == false)                            // if CurrencySymbol == false, leave the currency symbol out
-                                sheet.Cells[startRow, i + 1] = gsi.SummaryValue.ToString().Replace(curSymbol, "");
+                                sheet.Cells[startRow, excelColumn] = gsi.SummaryValue.ToString().Replace(curSymbol, "");
                             else
-                                sheet.Cells[startRow, i + 1] = gsi.SummaryValue.ToString();
+                                sheet.Cells[startRow, excelColumn] = gsi.SummaryValue.ToString();
 
-                            Excel.Range totalCell = (Excel.Range)sheet.Cells[startRow, i + 1];
+                            Excel.Range totalCell = (Excel.Range)sheet.Cells[startRow, excelColumn];
                             totalCell.Font.Bold = true;
                         }
                     }

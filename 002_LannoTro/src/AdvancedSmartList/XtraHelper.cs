@@ -236,7 +236,7 @@ namespace LannoTro.AdvancedSmartList
                                 {
                                     e.TotalValue = Math.Min((decimal)e.TotalValue, (decimal)e.FieldValue);
                                 }
-                                else
+                                else if (e.FieldValue != DBNull.Value) // an empty cell holds no value to compare
                                 {
                                     try
                                     {
@@ -245,17 +245,17 @@ namespace LannoTro.AdvancedSmartList
                                         // yet, so the first row always sets it.
                                         if (e.TotalValue.ToString() == String.Empty || Convert.ToDecimal(e.FieldValue) < Convert.ToDecimal(e.TotalValue))
                                         {
-                                            e.TotalValue = e.FieldValue.ToString();
+                                            e.TotalValue = e.FieldValue;
                                         }
                                     }
                                     catch
                                     {
-                                        // If conversion fails, the comparison falls back to the
-                                        // text of the values. The result is still stored as a
-                                        // string.
-                                        if (e.TotalValue.ToString() == String.Empty || (e.FieldValue.ToString().CompareTo(e.TotalValue.ToString()) < 0))
+                                        // If conversion fails, the values are compared as they
+                                        // are: dates as dates, text as text. The value taken is
+                                        // kept as it is and shown as its text.
+                                        if (e.TotalValue.ToString() == String.Empty || (Comparer.Default.Compare(e.FieldValue, e.TotalValue) < 0))
                                         {
-                                            e.TotalValue = e.FieldValue.ToString();
+                                            e.TotalValue = e.FieldValue;
                                         }
                                     }
                                 }
@@ -279,7 +279,7 @@ namespace LannoTro.AdvancedSmartList
                             #region Finalize
                             if (view.Columns[item.FieldName].ColumnType == typeof(Decimal))
                             {
-                                if (e.TotalValue == null || (decimal)e.TotalValue == new decimal(-1, -1, -1, true, 0))
+                                if (e.TotalValue == null || (decimal)e.TotalValue == new decimal(-1, -1, -1, false, 0))
                                 {
                                     e.TotalValue = (decimal)0.0;
                                 }
@@ -316,20 +316,20 @@ namespace LannoTro.AdvancedSmartList
                                 {
                                     e.TotalValue = Math.Max((decimal)e.TotalValue, (decimal)e.FieldValue);
                                 }
-                                else
+                                else if (e.FieldValue != DBNull.Value) // an empty cell holds no value to compare
                                 {
                                     try
                                     {
                                         if (e.TotalValue.ToString() == String.Empty || Convert.ToDecimal(e.FieldValue) > Convert.ToDecimal(e.TotalValue))
                                         {
-                                            e.TotalValue = e.FieldValue.ToString();
+                                            e.TotalValue = e.FieldValue;
                                         }
                                     }
                                     catch
                                     {
-                                        if (e.TotalValue.ToString() == String.Empty || (e.FieldValue.ToString().CompareTo(e.TotalValue.ToString()) > 0))
+                                        if (e.TotalValue.ToString() == String.Empty || (Comparer.Default.Compare(e.FieldValue, e.TotalValue) > 0))
                                         {
-                                            e.TotalValue = e.FieldValue.ToString();
+                                            e.TotalValue = e.FieldValue;
                                         }
                                     }
                                 }
@@ -437,25 +437,24 @@ namespace LannoTro.AdvancedSmartList
                 {
                     switch (e.SummaryProcess)
                     {
-                        // Count uses its own condition rather than the shared selection test used
-                        // by the other summaries.
+                        // Count counts the same rows as the shared selection test used by the
+                        // other summaries.
                         case CustomSummaryProcess.Calculate:
                             #region Calculate
 
                             // do not calculate rows above or below if there is a selection
                             if (view.SelectedRowsCount == 0 ||
-                                (view.SelectedRowsCount == 1 && view.IsRowSelected(e.RowHandle) != true))
+                                view.SelectedRowsCount == 1)
                             {
                                 // TotalValue starts as a boxed int in Start, so the cast here must
                                 // stay int.
                                 e.TotalValue = (int)e.TotalValue + 1;
                             }
-                            else
+                            else if (view.IsRowSelected(e.RowHandle) == true)
                             {
-                                // With two or more rows selected, the count is the number of
-                                // selected rows, whichever row triggered the call. For example, 3
-                                // of 10 selected gives 3.
-                                e.TotalValue = view.SelectedRowsCount;
+                                // With two or more rows selected, only the selected rows are
+                                // counted. For example, 3 of 10 selected gives 3.
+                                e.TotalValue = (int)e.TotalValue + 1;
                             }
                             break;
                         #endregion
