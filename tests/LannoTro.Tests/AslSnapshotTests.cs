@@ -337,9 +337,10 @@ namespace LannoTro.Tests
         }
 
         [Fact]
-        public void TheOverlaysCurrencyMinAndMaxFootersAreInTheCurrency()
+        public void TheOverlaysMinMaxAndCountFootersAreRightForCurrencyDatesAndOneSelectedRow()
         {
-            using (Start())
+            // As in the snapshot: a document of the year before, and the host's empty date (1900), which the list shows blank.
+            using (Start(RowsWith((0, 3, new DateTime(2016, 12, 31)), (2, 3, new DateTime(1900, 1, 1)))))
             using (EmbeddedSmartListGridControl overlay = OpenOverlay())
             {
                 GridView view = Customize(overlay.Grid);
@@ -347,6 +348,13 @@ namespace LannoTro.Tests
                 Assert.Equal("Min=$980.00", view.Columns["Document Amount"].SummaryItem.SummaryValue);
                 ChooseFooter(view, "Document Amount", GridStringId.MenuFooterMax);
                 Assert.Equal("Max=$15,000.00", view.Columns["Document Amount"].SummaryItem.SummaryValue);
+                ChooseFooter(view, "Document Date", GridStringId.MenuFooterMin);
+                Assert.Equal("Min=" + new DateTime(2016, 12, 31), view.Columns["Document Date"].SummaryItem.SummaryValue);
+
+                // A single selected row, as a click leaves it, is not a selection to count over.
+                ChooseFooter(view, "Document Amount", GridStringId.MenuFooterCount);
+                view.SelectRow(1);
+                Assert.Equal("Count=3", view.Columns["Document Amount"].SummaryItem.SummaryValue);
             }
         }
 

@@ -2110,8 +2110,8 @@ namespace LannoTro.AdvancedSmartList
 			{
 				GridView view = this.detailGridControl.MainView as GridView;
 				// Decimal cells show the text of their formatted sibling column instead of the raw
-				// number.
-				e.DisplayText = (string)view.GetRowCellValue(e.RowHandle, detailView.Columns[e.Column.FieldName + CurrencyColumnSuffix]);
+				// number; a cell without text keeps the value's own display text.
+				e.DisplayText = view.GetRowCellValue(e.RowHandle, detailView.Columns[e.Column.FieldName + CurrencyColumnSuffix]) as string ?? e.DisplayText;
 			}
 		}
 
@@ -2198,20 +2198,20 @@ namespace LannoTro.AdvancedSmartList
 									e.TotalValue = Math.Min((decimal)e.TotalValue, (decimal)e.FieldValue);
 
 								}
-								else
+								else if (e.FieldValue != DBNull.Value) // an empty cell holds no value to compare
 								{
 									try
 									{
 										if (e.TotalValue.ToString() == string.Empty || Convert.ToDecimal(e.FieldValue) < Convert.ToDecimal(e.TotalValue))
 										{
-											e.TotalValue = e.FieldValue.ToString();
+											e.TotalValue = e.FieldValue;
 										}
 									}
 									catch
 									{
-										if (e.TotalValue.ToString() == string.Empty || e.FieldValue.ToString().CompareTo(e.TotalValue.ToString()) < 0)
+										if (e.TotalValue.ToString() == string.Empty || Comparer.Default.Compare(e.FieldValue, e.TotalValue) < 0)
 										{
-											e.TotalValue = e.FieldValue.ToString();
+											e.TotalValue = e.FieldValue;
 										}
 									}
 								}
@@ -2230,7 +2230,7 @@ namespace LannoTro.AdvancedSmartList
 						case DevExpress.Data.CustomSummaryProcess.Finalize:
 							if (this.detailView.Columns[summaryItem.FieldName].ColumnType == typeof(decimal))
 							{
-								if (e.TotalValue == null || (decimal)e.TotalValue == Decimal.MinValue)
+								if (e.TotalValue == null || (decimal)e.TotalValue == Decimal.MaxValue)
 								{
 									e.TotalValue = (decimal)0;
 								}
@@ -2261,20 +2261,20 @@ namespace LannoTro.AdvancedSmartList
 								{
 									e.TotalValue = Math.Max((decimal)e.TotalValue, (decimal)e.FieldValue);
 								}
-								else
+								else if (e.FieldValue != DBNull.Value) // an empty cell holds no value to compare
 								{
 									try
 									{
 										if (e.TotalValue.ToString() == string.Empty || Convert.ToDecimal(e.FieldValue) > Convert.ToDecimal(e.TotalValue))
 										{
-											e.TotalValue = e.FieldValue.ToString();
+											e.TotalValue = e.FieldValue;
 										}
 									}
 									catch
 									{
-										if (e.TotalValue.ToString() == string.Empty || e.FieldValue.ToString().CompareTo(e.TotalValue.ToString()) > 0)
+										if (e.TotalValue.ToString() == string.Empty || Comparer.Default.Compare(e.FieldValue, e.TotalValue) > 0)
 										{
-											e.TotalValue = e.FieldValue.ToString();
+											e.TotalValue = e.FieldValue;
 										}
 									}
 								}
@@ -2362,15 +2362,15 @@ namespace LannoTro.AdvancedSmartList
 					switch (e.SummaryProcess)
 					{
 						case DevExpress.Data.CustomSummaryProcess.Calculate:
-							// When several rows are selected, the count is the selection size.
+							// When several rows are selected, each selected row adds one.
 							// Otherwise each row adds one.
-							if (this.detailView.SelectedRowsCount == 0 || (this.detailView.SelectedRowsCount == 1 && !this.detailView.IsRowSelected(e.RowHandle)))
+							if (this.detailView.SelectedRowsCount == 0 || this.detailView.SelectedRowsCount == 1)
 							{
 								e.TotalValue = (int)e.TotalValue + 1;
 							}
-							else
+							else if (this.detailView.IsRowSelected(e.RowHandle))
 							{
-								e.TotalValue = this.detailView.SelectedRowsCount;
+								e.TotalValue = (int)e.TotalValue + 1;
 							}
 							break;
 						case DevExpress.Data.CustomSummaryProcess.Start:
