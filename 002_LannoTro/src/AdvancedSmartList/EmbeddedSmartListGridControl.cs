@@ -2364,11 +2364,7 @@ namespace LannoTro.AdvancedSmartList
 						case DevExpress.Data.CustomSummaryProcess.Calculate:
 							// When several rows are selected, each selected row adds one.
 							// Otherwise each row adds one.
-							if (this.detailView.SelectedRowsCount == 0 || this.detailView.SelectedRowsCount == 1)
-							{
-								e.TotalValue = (int)e.TotalValue + 1;
-							}
-							else if (this.detailView.IsRowSelected(e.RowHandle))
+							if (this.detailView.SelectedRowsCount <= 1 || this.detailView.IsRowSelected(e.RowHandle))
 							{
 								e.TotalValue = (int)e.TotalValue + 1;
 							}

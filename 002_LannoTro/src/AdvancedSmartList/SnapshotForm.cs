@@ -542,11 +542,7 @@ namespace LannoTro.AdvancedSmartList
 
                         case CustomSummaryProcess.Calculate:
                             // Calculate interim summaries
-                            if (detailView.SelectedRowsCount == 0 || detailView.SelectedRowsCount == 1)
-                            {
-                                e.TotalValue = (int)e.TotalValue + 1;
-                            }
-                            else if (detailView.IsRowSelected(e.RowHandle))
+                            if (detailView.SelectedRowsCount <= 1 || detailView.IsRowSelected(e.RowHandle))
                             {
                                 e.TotalValue = (int)e.TotalValue + 1;
                             }

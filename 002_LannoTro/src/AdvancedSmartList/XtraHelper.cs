@@ -442,18 +442,13 @@ namespace LannoTro.AdvancedSmartList
                         case CustomSummaryProcess.Calculate:
                             #region Calculate
 
-                            // do not calculate rows above or below if there is a selection
-                            if (view.SelectedRowsCount == 0 ||
-                                view.SelectedRowsCount == 1)
+                            // do not calculate rows above or below if there is a selection: with
+                            // two or more rows selected, only the selected rows are counted. For
+                            // example, 3 of 10 selected gives 3.
+                            if (view.SelectedRowsCount <= 1 || view.IsRowSelected(e.RowHandle) == true)
                             {
                                 // TotalValue starts as a boxed int in Start, so the cast here must
                                 // stay int.
-                                e.TotalValue = (int)e.TotalValue + 1;
-                            }
-                            else if (view.IsRowSelected(e.RowHandle) == true)
-                            {
-                                // With two or more rows selected, only the selected rows are
-                                // counted. For example, 3 of 10 selected gives 3.
                                 e.TotalValue = (int)e.TotalValue + 1;
                             }
                             break;
