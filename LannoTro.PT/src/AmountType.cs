@@ -47,10 +47,10 @@ public class AmountType : ExtEnumValue<AmountType, short>
 	public static AmountType Cash => GetInstance(11, "Cash", "Cash");
 
 	/// <summary />
-	public static explicit operator AmountType(int intValue) => global::LannoTro.GPFramework.ExtEnum.ToEnum<AmountType>(intValue);
+	public static explicit operator AmountType(int intValue) => ExtEnum.ToEnum<AmountType>(intValue);
 
 	/// <summary />
-	public static explicit operator AmountType(short shortValue) => global::LannoTro.GPFramework.ExtEnum.ToEnum<AmountType>(shortValue);
+	public static explicit operator AmountType(short shortValue) => ExtEnum.ToEnum<AmountType>(shortValue);
 
 	/// <summary />
 	public static AmountType[] GetRevenueTypes() => new AmountType[5] { Sales, TradeDiscount, Freight, MiscCharge, SalesTax };

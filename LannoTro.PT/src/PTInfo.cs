@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using LannoTro.GPFramework;
 
 namespace LannoTro.PT;
@@ -15,11 +16,11 @@ public class PTInfo
 	{
 		// The connection, command and reader are disposed before the constructor returns, so the
 		// field array is a snapshot of the company setup at that moment.
-		using (global::System.Data.IDbConnection dbConnection = gpSession.CurrentCompany.CreateConnection())
+		using (IDbConnection dbConnection = gpSession.CurrentCompany.CreateConnection())
 		{
-			using global::System.Data.IDbCommand dbCommand = dbConnection.CreateCommand();
+			using IDbCommand dbCommand = dbConnection.CreateCommand();
 			dbCommand.CommandText = PTSession.GetSql("PTInfo.GetPTSetup");
-			using global::System.Data.IDataReader dataReader = dbCommand.ExecuteReader();
+			using IDataReader dataReader = dbCommand.ExecuteReader();
 			// The result of Read is not checked, so the setup query is expected to return one row;
 			// only that first row is used.
 			dataReader.Read();

@@ -23,8 +23,8 @@ public class TrxCategory : ExtEnumValue<TrxCategory, byte>
 	public static TrxCategory Cash => GetInstance(3, "Cash", "Cash");
 
 	/// <summary />
-	public static explicit operator TrxCategory(int intValue) => global::LannoTro.GPFramework.ExtEnum.ToEnum<TrxCategory>(intValue);
+	public static explicit operator TrxCategory(int intValue) => ExtEnum.ToEnum<TrxCategory>(intValue);
 
 	/// <summary />
-	public static explicit operator TrxCategory(short shortValue) => global::LannoTro.GPFramework.ExtEnum.ToEnum<TrxCategory>(shortValue);
+	public static explicit operator TrxCategory(short shortValue) => ExtEnum.ToEnum<TrxCategory>(shortValue);
 }

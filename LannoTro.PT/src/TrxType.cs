@@ -63,8 +63,8 @@ public class TrxType : ExtEnumValue<TrxType, short>
 	public static TrxType POReturns => GetInstance(16, "POReturns", "Purchase Order Return");
 
 	/// <summary />
-	public static explicit operator TrxType(int intValue) => global::LannoTro.GPFramework.ExtEnum.ToEnum<TrxType>(intValue);
+	public static explicit operator TrxType(int intValue) => ExtEnum.ToEnum<TrxType>(intValue);
 
 	/// <summary />
-	public static explicit operator TrxType(short shortValue) => global::LannoTro.GPFramework.ExtEnum.ToEnum<TrxType>(shortValue);
+	public static explicit operator TrxType(short shortValue) => ExtEnum.ToEnum<TrxType>(shortValue);
 }
