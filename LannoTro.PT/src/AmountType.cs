@@ -53,11 +53,11 @@ public class AmountType : ExtEnumValue<AmountType, short>
 	public static explicit operator AmountType(short shortValue) => ExtEnum.ToEnum<AmountType>(shortValue);
 
 	/// <summary />
-	public static AmountType[] GetRevenueTypes() => new AmountType[5] { Sales, TradeDiscount, Freight, MiscCharge, SalesTax };
+	public static AmountType[] GetRevenueTypes() => new AmountType[] { Sales, TradeDiscount, Freight, MiscCharge, SalesTax };
 
 	/// <summary />
-	public static AmountType[] GetExpenseTypes() => new AmountType[5] { EstCostLabor, EstCostMaterial, ActualCostLabor, ActualCostMaterial, Adjust };
+	public static AmountType[] GetExpenseTypes() => new AmountType[] { EstCostLabor, EstCostMaterial, ActualCostLabor, ActualCostMaterial, Adjust };
 
 	/// <summary />
-	public static AmountType[] GetCashTypes() => new AmountType[1] { Cash };
+	public static AmountType[] GetCashTypes() => new AmountType[] { Cash };
 }
