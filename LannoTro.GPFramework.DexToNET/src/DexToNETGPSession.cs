@@ -259,10 +259,10 @@ namespace LannoTro.GPFramework
                 major = arrayHandler.Array[0];
                 minor = arrayHandler.Array[1];
                 build = arrayHandler.Array[2];
-                short t = arrayHandler.Array[3];
+                short typeCode = arrayHandler.Array[3];
 
                 // Codes 1 to 5 map to a letter, and any other value gives '.'.
-                switch (t)
+                switch (typeCode)
                 {
                     case 1:
                         type = 'a';
