@@ -1171,13 +1171,13 @@ namespace LannoTro.AA
             helpToolBarButton = SharedFormResources.CreateToolBarButton(bottomRightToolbar, StandardToolbarButton.Help);
 
             accountFromLookupButton.ImageList = SharedFormResources.ButtonImageList;
-            accountFromLookupButton.ImageIndex = 0;
+            accountFromLookupButton.ImageIndex = (int)StandardButtonImageIndex.Lookup;
             accountToLookupButton.ImageList = SharedFormResources.ButtonImageList;
-            accountToLookupButton.ImageIndex = 0;
+            accountToLookupButton.ImageIndex = (int)StandardButtonImageIndex.Lookup;
             projectFromLookupButton.ImageList = SharedFormResources.ButtonImageList;
-            projectFromLookupButton.ImageIndex = 0;
+            projectFromLookupButton.ImageIndex = (int)StandardButtonImageIndex.Lookup;
             projectToLookupButton.ImageList = SharedFormResources.ButtonImageList;
-            projectToLookupButton.ImageIndex = 0;
+            projectToLookupButton.ImageIndex = (int)StandardButtonImageIndex.Lookup;
         }
 
         #endregion

@@ -101,46 +101,46 @@ namespace LannoTro.AA
                     break;
                 case StandardToolbarButton.Ok:
                     button.ToolTipText = "OK";
-                    button.ImageIndex = 9;
+                    button.ImageIndex = (int)StandardToolbarImageIndex.Ok;
                     break;
                 case StandardToolbarButton.Clear:
                     button.ToolTipText = "Clear";
-                    button.ImageIndex = 1;
+                    button.ImageIndex = (int)StandardToolbarImageIndex.Clear;
                     break;
                 case StandardToolbarButton.Print:
                     button.ToolTipText = "Print (Ctrl+P)";
-                    button.ImageIndex = 11;
+                    button.ImageIndex = (int)StandardToolbarImageIndex.Printer;
                     break;
                 case StandardToolbarButton.PrintPreview:
                     button.ToolTipText = "Print Preview";
-                    button.ImageIndex = 17;
+                    button.ImageIndex = (int)StandardToolbarImageIndex.PrintPreview;
                     break;
                 case StandardToolbarButton.Save:
                     button.ToolTipText = "Save";
-                    button.ImageIndex = 13;
+                    button.ImageIndex = (int)StandardToolbarImageIndex.Save;
                     break;
                 case StandardToolbarButton.Export:
                     button.ToolTipText = "Export";
-                    button.ImageIndex = 16;
+                    button.ImageIndex = (int)StandardToolbarImageIndex.Export;
                     // DropDownButton, so the caller can attach the menu from
                     // CreateExportContextMenu.
                     button.Style = ToolBarButtonStyle.DropDownButton;
                     break;
                 case StandardToolbarButton.Redisplay:
                     button.ToolTipText = "Redisplay";
-                    button.ImageIndex = 12;
+                    button.ImageIndex = (int)StandardToolbarImageIndex.Redisplay;
                     break;
                 case StandardToolbarButton.Refresh:
                     button.ToolTipText = "Refresh (F5)";
-                    button.ImageIndex = 12;
+                    button.ImageIndex = (int)StandardToolbarImageIndex.Refresh;
                     break;
                 case StandardToolbarButton.Help:
                     button.ToolTipText = "Help About This Product (F1)";
-                    button.ImageIndex = 4;
+                    button.ImageIndex = (int)StandardToolbarImageIndex.Help;
                     break;
                 case StandardToolbarButton.Favorites:
                     button.ToolTipText = "Favorites";
-                    button.ImageIndex = 18;
+                    button.ImageIndex = (int)StandardToolbarImageIndex.Favorites;
                     break;
             }
 			toolBar.Buttons.Add(button);
