@@ -2218,7 +2218,7 @@ namespace LannoTro.AA
                     {
                         foreach (AmountType amountType in AmountType.GetRevenueTypes())
                         {
-                            amountTypeList.Append((short)(ExtEnumValue<AmountType, short>)amountType);
+                            amountTypeList.Append((short)amountType);
                             amountTypeList.Append(", ");
                         }
                     }
@@ -2227,7 +2227,7 @@ namespace LannoTro.AA
                     {
                         foreach (AmountType amountType in AmountType.GetExpenseTypes())
                         {
-                            amountTypeList.Append((short)(ExtEnumValue<AmountType, short>)amountType);
+                            amountTypeList.Append((short)amountType);
                             amountTypeList.Append(", ");
                         }
                     }
@@ -2236,7 +2236,7 @@ namespace LannoTro.AA
                     {
                         foreach (AmountType amountType in AmountType.GetCashTypes())
                         {
-                            amountTypeList.Append((short)(ExtEnumValue<AmountType, short>)amountType);
+                            amountTypeList.Append((short)amountType);
                             amountTypeList.Append(", ");
                         }
                     }
