@@ -454,14 +454,14 @@ namespace LannoTro.AA
 				catch{}
 			}
 
-			DexForm actaForm = HostApplication.Products[PT].Forms["PT_Advanced_Analytics"];
+			DexForm advancedAnalyticsForm = HostApplication.Products[PT].Forms["PT_Advanced_Analytics"];
 			// As with the menu item, the handler is removed first, so it is never added twice.
-			actaForm.Closed -= new EventHandler(detailInquiry_ExtrasMenuClick);
+			advancedAnalyticsForm.Closed -= new EventHandler(detailInquiry_ExtrasMenuClick);
 			if(IsAARegistered)
 			{
 				try
 				{
-					actaForm.Closed += new EventHandler(detailInquiry_ExtrasMenuClick);
+					advancedAnalyticsForm.Closed += new EventHandler(detailInquiry_ExtrasMenuClick);
 				}
 				catch {}
 			}
