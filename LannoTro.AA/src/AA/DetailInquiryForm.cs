@@ -44,7 +44,7 @@ namespace LannoTro.AA
         private DevExpress.XtraGrid.GridGroupSummaryItem SumAmount;
         private DevExpress.XtraGrid.GridGroupSummaryItem SumNetAmount;
         private DevExpress.XtraGrid.GridGroupSummaryItem SumCredit;
-        private DevExpress.XtraGrid.GridGroupSummaryItem SumDedit;
+        private DevExpress.XtraGrid.GridGroupSummaryItem SumDebit;
         #endregion
 
         #region Standard Designer generated code
@@ -207,7 +207,7 @@ namespace LannoTro.AA
             this.SumAmount = new DevExpress.XtraGrid.GridGroupSummaryItem(DevExpress.Data.SummaryItemType.Custom, "AMOUNT", this.trxAmountColumn, "", "CurrencySum");
             this.SumNetAmount = new DevExpress.XtraGrid.GridGroupSummaryItem(DevExpress.Data.SummaryItemType.Custom, "NETAMOUNT", this.netAmountColumn, "", "CurrencySum");
             this.SumCredit = new DevExpress.XtraGrid.GridGroupSummaryItem(DevExpress.Data.SummaryItemType.Custom, "CREDIT", this.creditColumn, "", "CurrencySum");
-            this.SumDedit = new DevExpress.XtraGrid.GridGroupSummaryItem(DevExpress.Data.SummaryItemType.Custom, "DEBIT", this.debitColumn, "", "CurrencySum");
+            this.SumDebit = new DevExpress.XtraGrid.GridGroupSummaryItem(DevExpress.Data.SummaryItemType.Custom, "DEBIT", this.debitColumn, "", "CurrencySum");
             this.toolbarPanel.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.detailGridControl)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.detailView)).BeginInit();
@@ -2624,7 +2624,7 @@ namespace LannoTro.AA
             detailView.GroupSummary.Remove(SumAmount);
             detailView.GroupSummary.Remove(SumNetAmount);
             detailView.GroupSummary.Remove(SumCredit);
-            detailView.GroupSummary.Remove(SumDedit);
+            detailView.GroupSummary.Remove(SumDebit);
         }
 
         private void AddStandardGroupSummaries()
@@ -2634,7 +2634,7 @@ namespace LannoTro.AA
                 this.SumAmount,
                 this.SumNetAmount,
                 this.SumCredit,
-                this.SumDedit
+                this.SumDebit
             });
         }
 
