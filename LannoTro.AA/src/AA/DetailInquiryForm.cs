@@ -24,7 +24,6 @@ using LannoTro.GPFramework;
 using LannoTro.XtraGrid;
 
 using AmountType = LannoTro.PT.AmountType;
-using TrxOrigin = LannoTro.AA.TrxOrigin;
 using TrxCategory = LannoTro.PT.TrxCategory;
 using TrxType = LannoTro.PT.TrxType;
 #endregion
@@ -2325,7 +2324,7 @@ namespace LannoTro.AA
                 }
                 catch (Exception ex)
                 {
-                    Tamersoft.DexToNET.DexMessageBox.Show(this.HostApplication, "Unhandled Exception: " + ex.Message, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                    DexMessageBox.Show(this.HostApplication, "Unhandled Exception: " + ex.Message, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                     return;
                 }
 

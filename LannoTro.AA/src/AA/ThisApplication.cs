@@ -53,9 +53,9 @@ namespace LannoTro.AA
 		/// </summary>
 		static ThisApplication()
 		{
-			_messageResources = new System.Resources.ResourceManager("LannoTro.AA.Resources.MessageStrings", Assembly.GetExecutingAssembly());
-			_sqlResources = new System.Resources.ResourceManager("LannoTro.AA.Resources.SqlScripts", Assembly.GetExecutingAssembly());
-			_sanscriptResources = new System.Resources.ResourceManager("LannoTro.AA.Resources.Sanscripts", Assembly.GetExecutingAssembly());
+			_messageResources = new ResourceManager("LannoTro.AA.Resources.MessageStrings", Assembly.GetExecutingAssembly());
+			_sqlResources = new ResourceManager("LannoTro.AA.Resources.SqlScripts", Assembly.GetExecutingAssembly());
+			_sanscriptResources = new ResourceManager("LannoTro.AA.Resources.Sanscripts", Assembly.GetExecutingAssembly());
 		}
         #endregion
 
@@ -131,12 +131,12 @@ namespace LannoTro.AA
 			if(!OSFeature.Feature.IsPresent(OSFeature.Themes))
 			{
 				DefaultLookAndFeel defaultLookAndFeel1 = new DefaultLookAndFeel();
-				defaultLookAndFeel1.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Style3D;
+				defaultLookAndFeel1.LookAndFeel.Style = LookAndFeelStyle.Style3D;
 			}
 			_loading = false;
 			// Queued instead of called directly, so the first registration check and menu setup
 			// happen after the host finishes starting up.
-			HostApplication.QueueInvoke(new System.Windows.Forms.MethodInvoker(RefreshAAIsRegisteredFlag), null);
+			HostApplication.QueueInvoke(new MethodInvoker(RefreshAAIsRegisteredFlag), null);
 		}
 
 		public override void Shutdown()
@@ -268,7 +268,7 @@ namespace LannoTro.AA
                     int sp = arrayHandler.Array[3];
                     int build = arrayHandler.Array[4];
 
-					_ptVersion = new System.Version(major, minor, release, (sp * 100 + build));
+					_ptVersion = new Version(major, minor, release, (sp * 100 + build));
 					return _ptVersion;
 				}
 			}

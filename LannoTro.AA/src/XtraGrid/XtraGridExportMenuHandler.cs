@@ -12,13 +12,13 @@ namespace LannoTro.XtraGrid
         /// Set once in the constructor and never null afterwards, so the click handlers need no
         /// null check.
         /// </summary>
-        DevExpress.XtraGrid.GridControl _gridControl;
+        GridControl _gridControl;
 
         /// <summary>
         /// constructor 
         /// </summary>
         /// <param name="gridControl">grid</param>
-        internal XtraGridExportMenuHandler(DevExpress.XtraGrid.GridControl gridControl)
+        internal XtraGridExportMenuHandler(GridControl gridControl)
         {
             // Fail at construction rather than on the first menu click, when the cause would be
             // harder to trace.
