@@ -24,7 +24,6 @@ using LannoTro.GPFramework;
 using LannoTro.XtraGrid;
 
 using AmountType = LannoTro.PT.AmountType;
-using TrxOrigin = LannoTro.AA.TrxOrigin;
 using TrxCategory = LannoTro.PT.TrxCategory;
 using TrxType = LannoTro.PT.TrxType;
 #endregion
@@ -44,7 +43,7 @@ namespace LannoTro.AA
         private DevExpress.XtraGrid.GridGroupSummaryItem SumAmount;
         private DevExpress.XtraGrid.GridGroupSummaryItem SumNetAmount;
         private DevExpress.XtraGrid.GridGroupSummaryItem SumCredit;
-        private DevExpress.XtraGrid.GridGroupSummaryItem SumDedit;
+        private DevExpress.XtraGrid.GridGroupSummaryItem SumDebit;
         #endregion
 
         #region Standard Designer generated code
@@ -207,7 +206,7 @@ namespace LannoTro.AA
             this.SumAmount = new DevExpress.XtraGrid.GridGroupSummaryItem(DevExpress.Data.SummaryItemType.Custom, "AMOUNT", this.trxAmountColumn, "", "CurrencySum");
             this.SumNetAmount = new DevExpress.XtraGrid.GridGroupSummaryItem(DevExpress.Data.SummaryItemType.Custom, "NETAMOUNT", this.netAmountColumn, "", "CurrencySum");
             this.SumCredit = new DevExpress.XtraGrid.GridGroupSummaryItem(DevExpress.Data.SummaryItemType.Custom, "CREDIT", this.creditColumn, "", "CurrencySum");
-            this.SumDedit = new DevExpress.XtraGrid.GridGroupSummaryItem(DevExpress.Data.SummaryItemType.Custom, "DEBIT", this.debitColumn, "", "CurrencySum");
+            this.SumDebit = new DevExpress.XtraGrid.GridGroupSummaryItem(DevExpress.Data.SummaryItemType.Custom, "DEBIT", this.debitColumn, "", "CurrencySum");
             this.toolbarPanel.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.detailGridControl)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.detailView)).BeginInit();
@@ -1171,13 +1170,13 @@ namespace LannoTro.AA
             helpToolBarButton = SharedFormResources.CreateToolBarButton(bottomRightToolbar, StandardToolbarButton.Help);
 
             accountFromLookupButton.ImageList = SharedFormResources.ButtonImageList;
-            accountFromLookupButton.ImageIndex = 0;
+            accountFromLookupButton.ImageIndex = (int)StandardButtonImageIndex.Lookup;
             accountToLookupButton.ImageList = SharedFormResources.ButtonImageList;
-            accountToLookupButton.ImageIndex = 0;
+            accountToLookupButton.ImageIndex = (int)StandardButtonImageIndex.Lookup;
             projectFromLookupButton.ImageList = SharedFormResources.ButtonImageList;
-            projectFromLookupButton.ImageIndex = 0;
+            projectFromLookupButton.ImageIndex = (int)StandardButtonImageIndex.Lookup;
             projectToLookupButton.ImageList = SharedFormResources.ButtonImageList;
-            projectToLookupButton.ImageIndex = 0;
+            projectToLookupButton.ImageIndex = (int)StandardButtonImageIndex.Lookup;
         }
 
         #endregion
@@ -2218,7 +2217,7 @@ namespace LannoTro.AA
                     {
                         foreach (AmountType amountType in AmountType.GetRevenueTypes())
                         {
-                            amountTypeList.Append((short)(ExtEnumValue<AmountType, short>)amountType);
+                            amountTypeList.Append((short)amountType);
                             amountTypeList.Append(", ");
                         }
                     }
@@ -2227,7 +2226,7 @@ namespace LannoTro.AA
                     {
                         foreach (AmountType amountType in AmountType.GetExpenseTypes())
                         {
-                            amountTypeList.Append((short)(ExtEnumValue<AmountType, short>)amountType);
+                            amountTypeList.Append((short)amountType);
                             amountTypeList.Append(", ");
                         }
                     }
@@ -2236,7 +2235,7 @@ namespace LannoTro.AA
                     {
                         foreach (AmountType amountType in AmountType.GetCashTypes())
                         {
-                            amountTypeList.Append((short)(ExtEnumValue<AmountType, short>)amountType);
+                            amountTypeList.Append((short)amountType);
                             amountTypeList.Append(", ");
                         }
                     }
@@ -2325,7 +2324,7 @@ namespace LannoTro.AA
                 }
                 catch (Exception ex)
                 {
-                    Tamersoft.DexToNET.DexMessageBox.Show(this.HostApplication, "Unhandled Exception: " + ex.Message, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                    DexMessageBox.Show(this.HostApplication, "Unhandled Exception: " + ex.Message, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                     return;
                 }
 
@@ -2624,7 +2623,7 @@ namespace LannoTro.AA
             detailView.GroupSummary.Remove(SumAmount);
             detailView.GroupSummary.Remove(SumNetAmount);
             detailView.GroupSummary.Remove(SumCredit);
-            detailView.GroupSummary.Remove(SumDedit);
+            detailView.GroupSummary.Remove(SumDebit);
         }
 
         private void AddStandardGroupSummaries()
@@ -2634,7 +2633,7 @@ namespace LannoTro.AA
                 this.SumAmount,
                 this.SumNetAmount,
                 this.SumCredit,
-                this.SumDedit
+                this.SumDebit
             });
         }
 
