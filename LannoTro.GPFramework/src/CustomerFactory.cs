@@ -77,11 +77,11 @@ namespace LannoTro.GPFramework
 				{
 					cmd.CommandText = "SELECT * FROM [dbo].[RM00101] " +
 						"WHERE [CUSTNMBR] = @CustomerNumberParam";
-					IDbDataParameter proc_id = cmd.CreateParameter();
-					proc_id.ParameterName = "@CustomerNumberParam";
-					proc_id.DbType = DbType.String;
-					proc_id.Value = customerNumber;
-					cmd.Parameters.Add(proc_id);
+					IDbDataParameter customerNumberParam = cmd.CreateParameter();
+					customerNumberParam.ParameterName = "@CustomerNumberParam";
+					customerNumberParam.DbType = DbType.String;
+					customerNumberParam.Value = customerNumber;
+					cmd.Parameters.Add(customerNumberParam);
 
 					using (IDataReader reader = cmd.ExecuteReader())
 					{

@@ -36,11 +36,11 @@ namespace LannoTro.GPFramework
             {
                 command.CommandText = "SELECT * FROM [dbo].[IV00101] WHERE [ITEMNMBR] = @ItemNumberParam";
 
-                IDbDataParameter scheduleIdParam = command.CreateParameter();
-                scheduleIdParam.ParameterName = "@ItemNumberParam";
-                scheduleIdParam.DbType = DbType.String;
-                scheduleIdParam.Value = itemNumber;
-                command.Parameters.Add(scheduleIdParam);
+                IDbDataParameter itemNumberParam = command.CreateParameter();
+                itemNumberParam.ParameterName = "@ItemNumberParam";
+                itemNumberParam.DbType = DbType.String;
+                itemNumberParam.Value = itemNumber;
+                command.Parameters.Add(itemNumberParam);
 
                 using (IDataReader reader = command.ExecuteReader())
                 {

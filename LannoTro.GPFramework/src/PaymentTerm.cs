@@ -36,11 +36,11 @@ namespace LannoTro.GPFramework
             {
                 command.CommandText = "SELECT * FROM [dbo].[SY03300] WHERE [PYMTRMID] = @PaymentTermIdParam";
 
-                IDbDataParameter scheduleIdParam = command.CreateParameter();
-                scheduleIdParam.ParameterName = "@PaymentTermIdParam";
-                scheduleIdParam.DbType = DbType.String;
-                scheduleIdParam.Value = paymentTermId;
-                command.Parameters.Add(scheduleIdParam);
+                IDbDataParameter paymentTermIdParam = command.CreateParameter();
+                paymentTermIdParam.ParameterName = "@PaymentTermIdParam";
+                paymentTermIdParam.DbType = DbType.String;
+                paymentTermIdParam.Value = paymentTermId;
+                command.Parameters.Add(paymentTermIdParam);
 
                 using (IDataReader reader = command.ExecuteReader())
                 {

@@ -38,11 +38,11 @@ namespace LannoTro.GPFramework
             {
                 command.CommandText = "SELECT * FROM [dbo].[RM00303] WHERE [SALSTERR] = @SalesTerritoryIdParam";
 
-                IDbDataParameter scheduleIdParam = command.CreateParameter();
-                scheduleIdParam.ParameterName = "@SalesTerritoryIdParam";
-                scheduleIdParam.DbType = DbType.String;
-                scheduleIdParam.Value = salesTerritoryId;
-                command.Parameters.Add(scheduleIdParam);
+                IDbDataParameter salesTerritoryIdParam = command.CreateParameter();
+                salesTerritoryIdParam.ParameterName = "@SalesTerritoryIdParam";
+                salesTerritoryIdParam.DbType = DbType.String;
+                salesTerritoryIdParam.Value = salesTerritoryId;
+                command.Parameters.Add(salesTerritoryIdParam);
 
                 using (IDataReader reader = command.ExecuteReader())
                 {

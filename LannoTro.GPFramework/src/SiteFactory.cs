@@ -79,11 +79,11 @@ namespace LannoTro.GPFramework
 				{
 					cmd.CommandText = "SELECT * FROM [dbo].[IV40700] " +
 						"WHERE [LOCNCODE] = @SiteIdParam";
-					IDbDataParameter proc_id = cmd.CreateParameter();
-					proc_id.ParameterName = "@SiteIdParam";
-					proc_id.DbType = DbType.String;
-					proc_id.Value = siteId;
-					cmd.Parameters.Add(proc_id);
+					IDbDataParameter siteIdParam = cmd.CreateParameter();
+					siteIdParam.ParameterName = "@SiteIdParam";
+					siteIdParam.DbType = DbType.String;
+					siteIdParam.Value = siteId;
+					cmd.Parameters.Add(siteIdParam);
 
 					// Only the first matching row is read. Any further rows for the same code are
 					// ignored.
