@@ -128,7 +128,7 @@ namespace LannoTro.GPFramework
 		private PriceLevelFactory _priceLevelFactory;
 		private SalespersonFactory _salespersonFactory;
 		private ShippingMethodIdFactory _shippingMethodIdFactory;
-		private TaxScheduleIdFactory _taxScheduleIddFactory;
+		private TaxScheduleIdFactory _taxScheduleIdFactory;
 		private ShipToAddressCodeFactory _shipToAddressCodeFactory;
 		private SiteFactory _siteFactory;
 		private PaymentTermFactory _paymentTermFactory;
@@ -611,13 +611,13 @@ namespace LannoTro.GPFramework
 		{
 			get
 			{
-				if (_taxScheduleIddFactory != null)
+				if (_taxScheduleIdFactory != null)
 				{
-					return _taxScheduleIddFactory;
+					return _taxScheduleIdFactory;
 				}
 
-				_taxScheduleIddFactory = new TaxScheduleIdFactory(this);
-				return _taxScheduleIddFactory;
+				_taxScheduleIdFactory = new TaxScheduleIdFactory(this);
+				return _taxScheduleIdFactory;
 			}
 		}
 
