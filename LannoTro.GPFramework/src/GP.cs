@@ -695,7 +695,7 @@ namespace LannoTro.GPFramework
                 int decimalPlaces;
                 if (param.Length < 2 || param[1].Trim().Length == 0)
                 {
-                    decimalPlaces = (int)currency.NumberFormat.CurrencyDecimalDigits;
+                    decimalPlaces = currency.NumberFormat.CurrencyDecimalDigits;
                 }
                 else
                 {

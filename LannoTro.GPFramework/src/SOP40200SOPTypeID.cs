@@ -106,7 +106,7 @@ namespace LannoTro.GPFramework
             _commentId = reader["COMMNTID"].ToString().TrimEnd();
             // SOPTYPE is converted through its text form, so it works whatever numeric type the
             // column has. A value outside the Int16 range throws OverflowException.
-            _type = System.Int16.Parse(reader["SOPTYPE"].ToString().TrimEnd());
+            _type = Int16.Parse(reader["SOPTYPE"].ToString().TrimEnd());
         }
 
         public Company Company
