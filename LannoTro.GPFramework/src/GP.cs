@@ -147,7 +147,7 @@ namespace LannoTro.GPFramework
                     }
             }
 
-            SymbolPlacement negativeSignPrecedesMultiplier = (SymbolPlacement)reader["NGSMAMPC"];
+            SymbolPlacement negativeSignAmountPlacement = (SymbolPlacement)reader["NGSMAMPC"];
             SymbolPlacement negativeSymbolPlacement = (SymbolPlacement)reader["NEGSMPLC"];
 
             switch ((DecimalSymbol)reader["DECSYMBL"])
@@ -238,7 +238,7 @@ namespace LannoTro.GPFramework
                     {
                         this._numberFormat.CurrencyNegativePattern = 14;
                     }
-                    else if (negativeSignPrecedesMultiplier == SymbolPlacement.Before)
+                    else if (negativeSignAmountPlacement == SymbolPlacement.Before)
                     {
                         this._numberFormat.NumberNegativePattern = 2;
                         if (negativeSymbolPlacement == SymbolPlacement.Before)
@@ -265,7 +265,7 @@ namespace LannoTro.GPFramework
                     {
                         this._numberFormat.CurrencyNegativePattern = 0;
                     }
-                    else if (negativeSignPrecedesMultiplier == SymbolPlacement.Before)
+                    else if (negativeSignAmountPlacement == SymbolPlacement.Before)
                     {
                         this._numberFormat.NumberNegativePattern = 1;
                         if (negativeSymbolPlacement == SymbolPlacement.Before)
@@ -294,7 +294,7 @@ namespace LannoTro.GPFramework
                     {
                         this._numberFormat.CurrencyNegativePattern = 15;
                     }
-                    else if (negativeSignPrecedesMultiplier == SymbolPlacement.Before)
+                    else if (negativeSignAmountPlacement == SymbolPlacement.Before)
                     {
                         this._numberFormat.NumberNegativePattern = 2;
                         this._numberFormat.CurrencyNegativePattern = 8;
@@ -320,7 +320,7 @@ namespace LannoTro.GPFramework
                     {
                         this._numberFormat.CurrencyNegativePattern = 4;
                     }
-                    else if (negativeSignPrecedesMultiplier == SymbolPlacement.Before)
+                    else if (negativeSignAmountPlacement == SymbolPlacement.Before)
                     {
                         this._numberFormat.NumberNegativePattern = 1;
                         this._numberFormat.CurrencyNegativePattern = 5;
