@@ -16,7 +16,7 @@ namespace LannoTro.AdvancedSmartList
         private CurrencyInfo _currencyInfo;
         private CurrencyCollection _currencies;
 
-        public GPSession( Tamersoft.DexToNET.DexApplication hostApplication )
+        public GPSession( DexApplication hostApplication )
         {
             // A null host is rejected at once, since every currency lookup runs a script through
             // it.
@@ -52,9 +52,9 @@ namespace LannoTro.AdvancedSmartList
 
                 // Trimmed so a blank or space-padded host value counts as empty; the script is
                 // disposed before the result is read.
-                string CUUIID = resultHandler.Array[ 0 ].Trim();
+                string currencyId = resultHandler.Array[ 0 ].Trim();
 
-                if ( CUUIID.Length == 0 )
+                if ( currencyId.Length == 0 )
                 {
                     return Currency.FromRegionalSettings;
                 }
@@ -64,7 +64,7 @@ namespace LannoTro.AdvancedSmartList
                     // regional settings instead of throwing.
                     try
                     {
-                        return Currencies[ CUUIID ];
+                        return Currencies[ currencyId ];
                     }
                     catch
                     {
