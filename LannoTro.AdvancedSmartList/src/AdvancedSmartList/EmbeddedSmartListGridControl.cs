@@ -30,11 +30,6 @@ namespace LannoTro.AdvancedSmartList
 	/// </summary>
 	internal sealed class EmbeddedSmartListGridControl : DexEmbeddedControl
 	{
-		/// <summary>
-		/// Suffix of the sibling column that holds the formatted text of a currency column.
-		/// </summary>
-		private const string CurrencyColumnSuffix = "F2CF3CC-53C4-4806-B78F-76D55DC283";
-
 		private DevExpress.XtraGrid.GridControl detailGridControl;
 		private DevExpress.XtraGrid.Views.Grid.GridView detailView;
 		private DevExpress.XtraPrinting.PrintingSystem printingSystem;
@@ -2111,7 +2106,7 @@ namespace LannoTro.AdvancedSmartList
 				GridView view = this.detailGridControl.MainView as GridView;
 				// Decimal cells show the text of their formatted sibling column instead of the raw
 				// number; a cell without text keeps the value's own display text.
-				e.DisplayText = view.GetRowCellValue(e.RowHandle, detailView.Columns[e.Column.FieldName + CurrencyColumnSuffix]) as string ?? e.DisplayText;
+				e.DisplayText = view.GetRowCellValue(e.RowHandle, detailView.Columns[e.Column.FieldName + SmartListIntegrator.FIELDNAMESUFFIX]) as string ?? e.DisplayText;
 			}
 		}
 
@@ -2131,9 +2126,9 @@ namespace LannoTro.AdvancedSmartList
 					{
 						// take the format from the formatted sibling column and cache it
 						DataTable data = (this.detailGridControl.DataSource as DataTable);
-						if (data.Columns[summaryItem.FieldName + CurrencyColumnSuffix] != null)
+						if (data.Columns[summaryItem.FieldName + SmartListIntegrator.FIELDNAMESUFFIX] != null)
 						{
-							formattingInfo = Misc.GetColumnFormatInfo(data, data.Columns[summaryItem.FieldName + CurrencyColumnSuffix]);
+							formattingInfo = Misc.GetColumnFormatInfo(data, data.Columns[summaryItem.FieldName + SmartListIntegrator.FIELDNAMESUFFIX]);
 							this._columnFormats[summaryItem.FieldName] = formattingInfo;
 						}
 					}
@@ -2161,7 +2156,7 @@ namespace LannoTro.AdvancedSmartList
 								decimal value = 0;
 								// The formatted sibling text is preferred when it parses as a
 								// decimal. Otherwise the raw decimal value is added.
-								if (Decimal.TryParse((e.GetValue(summaryItem.FieldName + CurrencyColumnSuffix)).ToString(),out value))
+								if (Decimal.TryParse((e.GetValue(summaryItem.FieldName + SmartListIntegrator.FIELDNAMESUFFIX)).ToString(),out value))
 								{
 									e.TotalValue = (decimal)e.TotalValue + value;
 								}

@@ -107,7 +107,7 @@ namespace LannoTro.AdvancedSmartList
                 // Display text comes from the companion column, named as the field name plus a
                 // fixed suffix, which holds preformatted text; a cell without text keeps the value's
                 // own display text.
-                e.DisplayText = mainView.GetRowCellValue(e.RowHandle, detailView.Columns[e.Column.FieldName + "F2CF3CC-53C4-4806-B78F-76D55DC283"]) as string ?? e.DisplayText; 
+                e.DisplayText = mainView.GetRowCellValue(e.RowHandle, detailView.Columns[e.Column.FieldName + SmartListIntegrator.FIELDNAMESUFFIX]) as string ?? e.DisplayText; 
             }
         }
 
@@ -293,7 +293,7 @@ namespace LannoTro.AdvancedSmartList
                         DataTable table = detailGridControl.DataSource as DataTable;
                         // The companion column is the field name plus a fixed suffix. Its format
                         // info, not the decimal column's, drives currency formatting.
-                        options = Misc.GetColumnFormatInfo(table, table.Columns[sumItem.FieldName + "F2CF3CC-53C4-4806-B78F-76D55DC283"]);
+                        options = Misc.GetColumnFormatInfo(table, table.Columns[sumItem.FieldName + SmartListIntegrator.FIELDNAMESUFFIX]);
                         _columnFormats[sumItem.FieldName] = options;
                     }
                 }

@@ -172,7 +172,7 @@ namespace LannoTro.AdvancedSmartList
                             // The format lookup uses a column whose name is the summary's field
                             // name plus a fixed suffix. The result is cached per field name until
                             // the next clone resets the cache.
-                            formatOptions = Misc.GetColumnFormatInfo(table, table.Columns[item.FieldName + "F2CF3CC-53C4-4806-B78F-76D55DC283"]);
+                            formatOptions = Misc.GetColumnFormatInfo(table, table.Columns[item.FieldName + SmartListIntegrator.FIELDNAMESUFFIX]);
                             _columnFormats[item.FieldName] = formatOptions;
                         }
                     }
@@ -612,7 +612,7 @@ namespace LannoTro.AdvancedSmartList
                     string columnText = gridView.Columns[i + 1].Caption;
                     // The caption must end with " - Formatted" (12 characters), which is cut off.
                     // For example, "Amount - Formatted" becomes "Amount".
-                    gridView.Columns[i + 1].Caption = columnText.Substring(0, columnText.Length - " - Formatted".Length);
+                    gridView.Columns[i + 1].Caption = columnText.Substring(0, columnText.Length - SmartListIntegrator.FIELDCAPTIONSUFFIX.Length);
                     gridView.Columns[i + 1].AppearanceCell.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Far;
                     // The summary keeps the raw column's field name. That way the custom summary
                     // handler still reads decimal field values, even though it is shown under the
