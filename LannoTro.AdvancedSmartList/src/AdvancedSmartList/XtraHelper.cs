@@ -266,7 +266,7 @@ namespace LannoTro.AdvancedSmartList
                             #region Start
                             if (view.Columns[item.FieldName].ColumnType == typeof(Decimal))
                             {
-                                e.TotalValue = new decimal(-1, -1, -1, false, 0);
+                                e.TotalValue = Decimal.MaxValue;
                             }
                             else
                             {
@@ -279,7 +279,7 @@ namespace LannoTro.AdvancedSmartList
                             #region Finalize
                             if (view.Columns[item.FieldName].ColumnType == typeof(Decimal))
                             {
-                                if (e.TotalValue == null || (decimal)e.TotalValue == new decimal(-1, -1, -1, false, 0))
+                                if (e.TotalValue == null || (decimal)e.TotalValue == Decimal.MaxValue)
                                 {
                                     e.TotalValue = (decimal)0.0;
                                 }
@@ -340,7 +340,7 @@ namespace LannoTro.AdvancedSmartList
                             #region Start
                             if (view.Columns[item.FieldName].ColumnType == typeof(Decimal))
                             {
-                                e.TotalValue = new decimal(-1, -1, -1, true, 0);
+                                e.TotalValue = Decimal.MinValue;
                             }
                             else
                             {
@@ -352,7 +352,7 @@ namespace LannoTro.AdvancedSmartList
                             #region Finalize
                             if (view.Columns[item.FieldName].ColumnType == typeof(Decimal))
                             {
-                                if (e.TotalValue == null || (decimal)e.TotalValue == new decimal(-1, -1, -1, true, 0))
+                                if (e.TotalValue == null || (decimal)e.TotalValue == Decimal.MinValue)
                                 {
                                     e.TotalValue = (decimal)0.0;
                                 }
