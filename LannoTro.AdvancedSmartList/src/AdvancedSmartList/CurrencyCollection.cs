@@ -108,7 +108,7 @@ namespace LannoTro.AdvancedSmartList
 			}
 			// The 17 slots must match the return statements below one for one; their order defines
 			// the indexes read after Execute.
-			ArrayDataHandler handler = new ArrayDataHandler((short)17);
+			ArrayDataHandler handler = new ArrayDataHandler(17);
 			using (DexScript script = _session.HostApplication.CreateScript(handler))
 			{																
 				script.Append(

@@ -1098,7 +1098,7 @@ namespace LannoTro.AdvancedSmartList
 							// column.
 							if(asiColumn.DisplayWidth > 0)
 							{
-								gridColumn.Width = (int)asiColumn.DisplayWidth;
+								gridColumn.Width = asiColumn.DisplayWidth;
 							}
 							else
 							{

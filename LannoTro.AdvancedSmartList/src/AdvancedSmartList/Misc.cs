@@ -119,7 +119,7 @@ namespace LannoTro.AdvancedSmartList
 			}
 			else
 			{
-				inc = (int)(table.Rows.Count / 100);
+				inc = table.Rows.Count / 100;
 			}
 
 			for (int i = 0; i < table.Rows.Count; i += inc)

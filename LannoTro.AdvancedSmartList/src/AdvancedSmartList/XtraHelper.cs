@@ -420,7 +420,7 @@ namespace LannoTro.AdvancedSmartList
                                 else
                                 {
                                     // For example, rows 10, 20 and 30 give 60 / 3 = 20.
-                                    e.TotalValue = (decimal)((curSummaryInfo.TotalValue) / curSummaryInfo.Count);
+                                    e.TotalValue = curSummaryInfo.TotalValue / curSummaryInfo.Count;
                                 }
                             }
                             e.TotalValue = ThisApplication.GetMessage(MessageId.SummaryPrefixAvg) + formatOptions.FormatValue((decimal)e.TotalValue);
@@ -599,8 +599,7 @@ namespace LannoTro.AdvancedSmartList
         {
             GridView gridView = this.detailGridControl.MainView as GridView;
             // Index 0 is never checked for a Decimal type.
-            int readOnlyNumericColIndex = 1;
-            for (int i = readOnlyNumericColIndex; i < gridView.Columns.Count; i++)
+            for (int i = 1; i < gridView.Columns.Count; i++)
             {
                 if (gridView.Columns[i].ColumnType == typeof(Decimal))
                 {
