@@ -1765,7 +1765,7 @@ namespace LannoTro.AdvancedSmartList
 				this._listSubclasser.Subclass(new MessageEventHandler(this._listSubclasser_Message));
 			}
 			// simulate a size message so the grid takes over the list view's bounds
-			Message hackMessage = Message.Create(this._listViewHandle, 5, IntPtr.Zero, IntPtr.Zero);
+			Message hackMessage = Message.Create(this._listViewHandle, (int)Win32API.WindowMessage.SIZE, IntPtr.Zero, IntPtr.Zero);
 			bool messageHandled = false;
 			// The handler is called directly, once, so the grid takes the list view's bounds
 			// before any real resize arrives.
