@@ -2479,25 +2479,25 @@ namespace LannoTro.AdvancedSmartList
             }
 
             DataTable gridDataTable = new DataTable();
-            DataTable myTransposedDataTable = new DataTable();
+            DataTable exportDataTable = new DataTable();
             string Content = "";
 
             gridDataTable = (DataTable)detailGridControl.DataSource;
-            myTransposedDataTable = gridDataTable.Clone();
+            exportDataTable = gridDataTable.Clone();
 
             foreach (DataRow r in gridDataTable.Rows)
             {
-                myTransposedDataTable.ImportRow(r);
+                exportDataTable.ImportRow(r);
             }
             //Remove Index column
-            myTransposedDataTable.Columns.RemoveAt(0);
+            exportDataTable.Columns.RemoveAt(0);
             //just fixing XML name tag
-            myTransposedDataTable.TableName = "AdvanceSmartList";
+            exportDataTable.TableName = "AdvanceSmartList";
 
             //Create XML string
             using (StringWriter sw = new StringWriter())
             {
-                myTransposedDataTable.WriteXml(new XmlTextWriter(sw));
+                exportDataTable.WriteXml(new XmlTextWriter(sw));
                 Content = sw.ToString();
             }
 

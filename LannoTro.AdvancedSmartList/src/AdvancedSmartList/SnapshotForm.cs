@@ -939,27 +939,27 @@ namespace LannoTro.AdvancedSmartList
         {
 
             DataTable dt = new DataTable();
-            DataTable dtSourceTable = new DataTable();
+            DataTable dtExportTable = new DataTable();
             string strXml = "";
 
             dt = (DataTable)detailGridControl.DataSource;
 
             // Clone copies only the schema; ImportRow then copies each row with its values.
-            dtSourceTable = dt.Clone();
+            dtExportTable = dt.Clone();
 
             foreach (DataRow drOld in dt.Rows)
             {
-                dtSourceTable.ImportRow(drOld);
+                dtExportTable.ImportRow(drOld);
             }
 
             // The first column is dropped from the XML output.
-            dtSourceTable.Columns.RemoveAt(0);
+            dtExportTable.Columns.RemoveAt(0);
 
-            dtSourceTable.TableName = "AdvanceSmartList";
+            dtExportTable.TableName = "AdvanceSmartList";
 
             using (StringWriter sw = new StringWriter())
             {
-                dtSourceTable.WriteXml(new XmlTextWriter(sw));
+                dtExportTable.WriteXml(new XmlTextWriter(sw));
                 strXml = sw.ToString();
             }
 
