@@ -1811,7 +1811,7 @@ namespace LannoTro.AdvancedSmartList
 		/// </summary>
 		private void _smartList_FavoritesWindowClosing(object sender, CancelEventArgs e)
 		{
-			Tamersoft.DexToNET.DexWindowFieldCollection fields = this._smartList.FavoritesWindow.Fields;
+			DexWindowFieldCollection fields = this._smartList.FavoritesWindow.Fields;
 
 			if(this.Initializing == true || this.Closing == true)
 			{
@@ -2436,7 +2436,7 @@ namespace LannoTro.AdvancedSmartList
 
 		private void PromptToDisableASL()
 		{
-			if(Tamersoft.DexToNET.DexMessageBox.Show(this.HostApplication, string.Format(ThisApplication.GetMessage(MessageId.PromptConfirmDisableASL), ThisApplication.GetMessage(MessageId.ExtrasMenuTextOnOff)), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+			if(DexMessageBox.Show(this.HostApplication, string.Format(ThisApplication.GetMessage(MessageId.PromptConfirmDisableASL), ThisApplication.GetMessage(MessageId.ExtrasMenuTextOnOff)), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 			{
 				this.UpdateFavoriteFromGridSettings();
 				this._closing = true;
@@ -2449,22 +2449,22 @@ namespace LannoTro.AdvancedSmartList
 
 		private void WarnNoDataForSnapshot()
 		{
-			Tamersoft.DexToNET.DexMessageBox.Show(this.HostApplication, ThisApplication.GetMessage(MessageId.WarningNoDataForSnapshot));
+			DexMessageBox.Show(this.HostApplication, ThisApplication.GetMessage(MessageId.WarningNoDataForSnapshot));
 		}
 
 		private void WarnNoDataForExport()
 		{
-			Tamersoft.DexToNET.DexMessageBox.Show(this.HostApplication, ThisApplication.GetMessage(MessageId.WarningNoDataForExport));
+			DexMessageBox.Show(this.HostApplication, ThisApplication.GetMessage(MessageId.WarningNoDataForExport));
 		}
 
 		private void WarnNoDataForPrintPreview()
 		{
-			Tamersoft.DexToNET.DexMessageBox.Show(this.HostApplication, ThisApplication.GetMessage(MessageId.WarningNoDataForPrintPreview));
+			DexMessageBox.Show(this.HostApplication, ThisApplication.GetMessage(MessageId.WarningNoDataForPrintPreview));
 		}
 
 		private void WarnNoDataForPrint()
 		{
-			Tamersoft.DexToNET.DexMessageBox.Show(this.HostApplication, ThisApplication.GetMessage(MessageId.WarningNoDataForPrint));
+			DexMessageBox.Show(this.HostApplication, ThisApplication.GetMessage(MessageId.WarningNoDataForPrint));
 		}
 
 		/// <summary>

@@ -50,7 +50,7 @@ namespace LannoTro.AdvancedSmartList
 		{
 			// The print defaults are built in the instance constructor but stored in a static
 			// field, so each new instance replaces them.
-			_printOptions = new DevExpress.XtraGrid.Views.Grid.GridOptionsPrint();
+			_printOptions = new GridOptionsPrint();
 			_printOptions.AutoWidth = true;
 			_printOptions.ExpandAllDetails = false;
 			_printOptions.ExpandAllGroups = false;
@@ -84,9 +84,9 @@ namespace LannoTro.AdvancedSmartList
 			get { return _smartList; }
 		}
 
-		private static DevExpress.XtraGrid.Views.Grid.GridOptionsPrint _printOptions;
+		private static GridOptionsPrint _printOptions;
 
-		internal static DevExpress.XtraGrid.Views.Grid.GridOptionsPrint PrintOptions
+		internal static GridOptionsPrint PrintOptions
 		{
 			get
 			{
@@ -226,7 +226,7 @@ namespace LannoTro.AdvancedSmartList
 			// has loaded the settings.
 			_loading = true;
 
-			_hostApplication = new Tamersoft.DexToNET.DexApplicationProvider()[serviceProvider] as Tamersoft.DexToNET.DexApplication;
+			_hostApplication = new DexApplicationProvider()[serviceProvider] as DexApplication;
 			_session = new GPSession(HostApplication);
 
 			// Setup info for About boxes

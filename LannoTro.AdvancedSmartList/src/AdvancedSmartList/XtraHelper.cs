@@ -645,7 +645,7 @@ namespace LannoTro.AdvancedSmartList
 
 
         #region Methods dealing with Look and Feel
-        internal static void SetDefaultLookAndFeel(Tamersoft.DexToNET.DexApplication dexApp)
+        internal static void SetDefaultLookAndFeel(DexApplication dexApp)
         {
             DefaultLookAndFeel defLookAndFeel = new DefaultLookAndFeel();
             // Office2003 is used only when the main product's major version is 8 or higher and
@@ -666,7 +666,7 @@ namespace LannoTro.AdvancedSmartList
         /// <summary>
         /// This method is used to manually override the bar's color for versions prior to 8 or if visual styles are not enabled at runtime.
         /// </summary>
-        internal static void SetToolbarStyle(Tamersoft.DexToNET.DexApplication dexApp, BarManager barManager)
+        internal static void SetToolbarStyle(DexApplication dexApp, BarManager barManager)
         {
             // Same version and visual-style test as the look-and-feel setup. Only in the other
             // case is the bar back color forced to the system control color.
