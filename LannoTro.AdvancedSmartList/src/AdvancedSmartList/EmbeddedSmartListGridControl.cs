@@ -30,11 +30,6 @@ namespace LannoTro.AdvancedSmartList
 	/// </summary>
 	internal sealed class EmbeddedSmartListGridControl : DexEmbeddedControl
 	{
-		/// <summary>
-		/// Suffix of the sibling column that holds the formatted text of a currency column.
-		/// </summary>
-		private const string CurrencyColumnSuffix = "F2CF3CC-53C4-4806-B78F-76D55DC283";
-
 		private DevExpress.XtraGrid.GridControl detailGridControl;
 		private DevExpress.XtraGrid.Views.Grid.GridView detailView;
 		private DevExpress.XtraPrinting.PrintingSystem printingSystem;
@@ -1103,7 +1098,7 @@ namespace LannoTro.AdvancedSmartList
 							// column.
 							if(asiColumn.DisplayWidth > 0)
 							{
-								gridColumn.Width = (int)asiColumn.DisplayWidth;
+								gridColumn.Width = asiColumn.DisplayWidth;
 							}
 							else
 							{
@@ -1770,7 +1765,7 @@ namespace LannoTro.AdvancedSmartList
 				this._listSubclasser.Subclass(new MessageEventHandler(this._listSubclasser_Message));
 			}
 			// simulate a size message so the grid takes over the list view's bounds
-			Message hackMessage = Message.Create(this._listViewHandle, 5, IntPtr.Zero, IntPtr.Zero);
+			Message hackMessage = Message.Create(this._listViewHandle, (int)Win32API.WindowMessage.SIZE, IntPtr.Zero, IntPtr.Zero);
 			bool messageHandled = false;
 			// The handler is called directly, once, so the grid takes the list view's bounds
 			// before any real resize arrives.
@@ -1816,7 +1811,7 @@ namespace LannoTro.AdvancedSmartList
 		/// </summary>
 		private void _smartList_FavoritesWindowClosing(object sender, CancelEventArgs e)
 		{
-			Tamersoft.DexToNET.DexWindowFieldCollection fields = this._smartList.FavoritesWindow.Fields;
+			DexWindowFieldCollection fields = this._smartList.FavoritesWindow.Fields;
 
 			if(this.Initializing == true || this.Closing == true)
 			{
@@ -2111,7 +2106,7 @@ namespace LannoTro.AdvancedSmartList
 				GridView view = this.detailGridControl.MainView as GridView;
 				// Decimal cells show the text of their formatted sibling column instead of the raw
 				// number; a cell without text keeps the value's own display text.
-				e.DisplayText = view.GetRowCellValue(e.RowHandle, detailView.Columns[e.Column.FieldName + CurrencyColumnSuffix]) as string ?? e.DisplayText;
+				e.DisplayText = view.GetRowCellValue(e.RowHandle, detailView.Columns[e.Column.FieldName + SmartListIntegrator.FIELDNAMESUFFIX]) as string ?? e.DisplayText;
 			}
 		}
 
@@ -2131,9 +2126,9 @@ namespace LannoTro.AdvancedSmartList
 					{
 						// take the format from the formatted sibling column and cache it
 						DataTable data = (this.detailGridControl.DataSource as DataTable);
-						if (data.Columns[summaryItem.FieldName + CurrencyColumnSuffix] != null)
+						if (data.Columns[summaryItem.FieldName + SmartListIntegrator.FIELDNAMESUFFIX] != null)
 						{
-							formattingInfo = Misc.GetColumnFormatInfo(data, data.Columns[summaryItem.FieldName + CurrencyColumnSuffix]);
+							formattingInfo = Misc.GetColumnFormatInfo(data, data.Columns[summaryItem.FieldName + SmartListIntegrator.FIELDNAMESUFFIX]);
 							this._columnFormats[summaryItem.FieldName] = formattingInfo;
 						}
 					}
@@ -2161,7 +2156,7 @@ namespace LannoTro.AdvancedSmartList
 								decimal value = 0;
 								// The formatted sibling text is preferred when it parses as a
 								// decimal. Otherwise the raw decimal value is added.
-								if (Decimal.TryParse((e.GetValue(summaryItem.FieldName + CurrencyColumnSuffix)).ToString(),out value))
+								if (Decimal.TryParse((e.GetValue(summaryItem.FieldName + SmartListIntegrator.FIELDNAMESUFFIX)).ToString(),out value))
 								{
 									e.TotalValue = (decimal)e.TotalValue + value;
 								}
@@ -2441,7 +2436,7 @@ namespace LannoTro.AdvancedSmartList
 
 		private void PromptToDisableASL()
 		{
-			if(Tamersoft.DexToNET.DexMessageBox.Show(this.HostApplication, string.Format(ThisApplication.GetMessage(MessageId.PromptConfirmDisableASL), ThisApplication.GetMessage(MessageId.ExtrasMenuTextOnOff)), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+			if(DexMessageBox.Show(this.HostApplication, string.Format(ThisApplication.GetMessage(MessageId.PromptConfirmDisableASL), ThisApplication.GetMessage(MessageId.ExtrasMenuTextOnOff)), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 			{
 				this.UpdateFavoriteFromGridSettings();
 				this._closing = true;
@@ -2454,22 +2449,22 @@ namespace LannoTro.AdvancedSmartList
 
 		private void WarnNoDataForSnapshot()
 		{
-			Tamersoft.DexToNET.DexMessageBox.Show(this.HostApplication, ThisApplication.GetMessage(MessageId.WarningNoDataForSnapshot));
+			DexMessageBox.Show(this.HostApplication, ThisApplication.GetMessage(MessageId.WarningNoDataForSnapshot));
 		}
 
 		private void WarnNoDataForExport()
 		{
-			Tamersoft.DexToNET.DexMessageBox.Show(this.HostApplication, ThisApplication.GetMessage(MessageId.WarningNoDataForExport));
+			DexMessageBox.Show(this.HostApplication, ThisApplication.GetMessage(MessageId.WarningNoDataForExport));
 		}
 
 		private void WarnNoDataForPrintPreview()
 		{
-			Tamersoft.DexToNET.DexMessageBox.Show(this.HostApplication, ThisApplication.GetMessage(MessageId.WarningNoDataForPrintPreview));
+			DexMessageBox.Show(this.HostApplication, ThisApplication.GetMessage(MessageId.WarningNoDataForPrintPreview));
 		}
 
 		private void WarnNoDataForPrint()
 		{
-			Tamersoft.DexToNET.DexMessageBox.Show(this.HostApplication, ThisApplication.GetMessage(MessageId.WarningNoDataForPrint));
+			DexMessageBox.Show(this.HostApplication, ThisApplication.GetMessage(MessageId.WarningNoDataForPrint));
 		}
 
 		/// <summary>
@@ -2484,25 +2479,25 @@ namespace LannoTro.AdvancedSmartList
             }
 
             DataTable gridDataTable = new DataTable();
-            DataTable myTransposedDataTable = new DataTable();
+            DataTable exportDataTable = new DataTable();
             string Content = "";
 
             gridDataTable = (DataTable)detailGridControl.DataSource;
-            myTransposedDataTable = gridDataTable.Clone();
+            exportDataTable = gridDataTable.Clone();
 
             foreach (DataRow r in gridDataTable.Rows)
             {
-                myTransposedDataTable.ImportRow(r);
+                exportDataTable.ImportRow(r);
             }
             //Remove Index column
-            myTransposedDataTable.Columns.RemoveAt(0);
+            exportDataTable.Columns.RemoveAt(0);
             //just fixing XML name tag
-            myTransposedDataTable.TableName = "AdvanceSmartList";
+            exportDataTable.TableName = "AdvanceSmartList";
 
             //Create XML string
             using (StringWriter sw = new StringWriter())
             {
-                myTransposedDataTable.WriteXml(new XmlTextWriter(sw));
+                exportDataTable.WriteXml(new XmlTextWriter(sw));
                 Content = sw.ToString();
             }
 

@@ -172,7 +172,7 @@ namespace LannoTro.AdvancedSmartList
                             // The format lookup uses a column whose name is the summary's field
                             // name plus a fixed suffix. The result is cached per field name until
                             // the next clone resets the cache.
-                            formatOptions = Misc.GetColumnFormatInfo(table, table.Columns[item.FieldName + "F2CF3CC-53C4-4806-B78F-76D55DC283"]);
+                            formatOptions = Misc.GetColumnFormatInfo(table, table.Columns[item.FieldName + SmartListIntegrator.FIELDNAMESUFFIX]);
                             _columnFormats[item.FieldName] = formatOptions;
                         }
                     }
@@ -266,7 +266,7 @@ namespace LannoTro.AdvancedSmartList
                             #region Start
                             if (view.Columns[item.FieldName].ColumnType == typeof(Decimal))
                             {
-                                e.TotalValue = new decimal(-1, -1, -1, false, 0);
+                                e.TotalValue = Decimal.MaxValue;
                             }
                             else
                             {
@@ -279,7 +279,7 @@ namespace LannoTro.AdvancedSmartList
                             #region Finalize
                             if (view.Columns[item.FieldName].ColumnType == typeof(Decimal))
                             {
-                                if (e.TotalValue == null || (decimal)e.TotalValue == new decimal(-1, -1, -1, false, 0))
+                                if (e.TotalValue == null || (decimal)e.TotalValue == Decimal.MaxValue)
                                 {
                                     e.TotalValue = (decimal)0.0;
                                 }
@@ -340,7 +340,7 @@ namespace LannoTro.AdvancedSmartList
                             #region Start
                             if (view.Columns[item.FieldName].ColumnType == typeof(Decimal))
                             {
-                                e.TotalValue = new decimal(-1, -1, -1, true, 0);
+                                e.TotalValue = Decimal.MinValue;
                             }
                             else
                             {
@@ -352,7 +352,7 @@ namespace LannoTro.AdvancedSmartList
                             #region Finalize
                             if (view.Columns[item.FieldName].ColumnType == typeof(Decimal))
                             {
-                                if (e.TotalValue == null || (decimal)e.TotalValue == new decimal(-1, -1, -1, true, 0))
+                                if (e.TotalValue == null || (decimal)e.TotalValue == Decimal.MinValue)
                                 {
                                     e.TotalValue = (decimal)0.0;
                                 }
@@ -420,7 +420,7 @@ namespace LannoTro.AdvancedSmartList
                                 else
                                 {
                                     // For example, rows 10, 20 and 30 give 60 / 3 = 20.
-                                    e.TotalValue = (decimal)((curSummaryInfo.TotalValue) / curSummaryInfo.Count);
+                                    e.TotalValue = curSummaryInfo.TotalValue / curSummaryInfo.Count;
                                 }
                             }
                             e.TotalValue = ThisApplication.GetMessage(MessageId.SummaryPrefixAvg) + formatOptions.FormatValue((decimal)e.TotalValue);
@@ -599,8 +599,7 @@ namespace LannoTro.AdvancedSmartList
         {
             GridView gridView = this.detailGridControl.MainView as GridView;
             // Index 0 is never checked for a Decimal type.
-            int readOnlyNumericColIndex = 1;
-            for (int i = readOnlyNumericColIndex; i < gridView.Columns.Count; i++)
+            for (int i = 1; i < gridView.Columns.Count; i++)
             {
                 if (gridView.Columns[i].ColumnType == typeof(Decimal))
                 {
@@ -612,7 +611,7 @@ namespace LannoTro.AdvancedSmartList
                     string columnText = gridView.Columns[i + 1].Caption;
                     // The caption must end with " - Formatted" (12 characters), which is cut off.
                     // For example, "Amount - Formatted" becomes "Amount".
-                    gridView.Columns[i + 1].Caption = columnText.Substring(0, columnText.Length - " - Formatted".Length);
+                    gridView.Columns[i + 1].Caption = columnText.Substring(0, columnText.Length - SmartListIntegrator.FIELDCAPTIONSUFFIX.Length);
                     gridView.Columns[i + 1].AppearanceCell.TextOptions.HAlignment = DevExpress.Utils.HorzAlignment.Far;
                     // The summary keeps the raw column's field name. That way the custom summary
                     // handler still reads decimal field values, even though it is shown under the
@@ -646,7 +645,7 @@ namespace LannoTro.AdvancedSmartList
 
 
         #region Methods dealing with Look and Feel
-        internal static void SetDefaultLookAndFeel(Tamersoft.DexToNET.DexApplication dexApp)
+        internal static void SetDefaultLookAndFeel(DexApplication dexApp)
         {
             DefaultLookAndFeel defLookAndFeel = new DefaultLookAndFeel();
             // Office2003 is used only when the main product's major version is 8 or higher and
@@ -667,7 +666,7 @@ namespace LannoTro.AdvancedSmartList
         /// <summary>
         /// This method is used to manually override the bar's color for versions prior to 8 or if visual styles are not enabled at runtime.
         /// </summary>
-        internal static void SetToolbarStyle(Tamersoft.DexToNET.DexApplication dexApp, BarManager barManager)
+        internal static void SetToolbarStyle(DexApplication dexApp, BarManager barManager)
         {
             // Same version and visual-style test as the look-and-feel setup. Only in the other
             // case is the bar back color forced to the system control color.
