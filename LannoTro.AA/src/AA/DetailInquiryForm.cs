@@ -2543,12 +2543,12 @@ namespace LannoTro.AA
         {
             // Only the first row of the table is read. A table with no rows or a missing column
             // throws here.
-            includeWorkCheckBox.Checked = short.Parse(dtSearch.Rows[0]["WORK"].ToString()) > 0 ? true : false;
-            includeOpenCheckBox.Checked = short.Parse(dtSearch.Rows[0]["OPEN1"].ToString()) > 0 ? true : false;
-            includeHistoryCheckBox.Checked = short.Parse(dtSearch.Rows[0]["HISTORY"].ToString()) > 0 ? true : false;
-            amountTypeRevenueCheckBox.Checked = short.Parse(dtSearch.Rows[0]["RevenueCB"].ToString()) > 0 ? true : false;
-            amountTypeExpenseCheckBox.Checked = short.Parse(dtSearch.Rows[0]["ExpenseCB"].ToString()) > 0 ? true : false;
-            amountTypeCashCheckBox.Checked = short.Parse(dtSearch.Rows[0]["CashCB"].ToString()) > 0 ? true : false;
+            includeWorkCheckBox.Checked = short.Parse(dtSearch.Rows[0]["WORK"].ToString()) > 0;
+            includeOpenCheckBox.Checked = short.Parse(dtSearch.Rows[0]["OPEN1"].ToString()) > 0;
+            includeHistoryCheckBox.Checked = short.Parse(dtSearch.Rows[0]["HISTORY"].ToString()) > 0;
+            amountTypeRevenueCheckBox.Checked = short.Parse(dtSearch.Rows[0]["RevenueCB"].ToString()) > 0;
+            amountTypeExpenseCheckBox.Checked = short.Parse(dtSearch.Rows[0]["ExpenseCB"].ToString()) > 0;
+            amountTypeCashCheckBox.Checked = short.Parse(dtSearch.Rows[0]["CashCB"].ToString()) > 0;
 
             switch (short.Parse(dtSearch.Rows[0]["DateAllorRangeGB"].ToString()))
             {

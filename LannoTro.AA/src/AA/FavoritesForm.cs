@@ -279,7 +279,7 @@ namespace LannoTro.AA
                         parameter.Value = SearchTable.Rows[0]["GridViewSettings"];
 
 
-                        int RowsEffected;
+                        int rowsAffected;
                         // A count above zero overwrites the existing favourite of that name.
                         // Otherwise a new row is inserted, so a user never gets two favourites
                         // with the same name through this path.
@@ -288,14 +288,14 @@ namespace LannoTro.AA
                             
                             sql.Append(GetSql("UpdateRecord"));
                             cmd.CommandText = sql.ToString();
-                            RowsEffected = cmd.ExecuteNonQuery();
+                            rowsAffected = cmd.ExecuteNonQuery();
                         }
                         else
                         {
                             
                             sql.Append(GetSql("InsertRecord"));
                             cmd.CommandText = sql.ToString();
-                            RowsEffected = cmd.ExecuteNonQuery();
+                            rowsAffected = cmd.ExecuteNonQuery();
                         }
                         // The list is refreshed before the message so the new name is already in
                         // the combo.
@@ -370,7 +370,7 @@ namespace LannoTro.AA
                         sql.Append(GetSql("DeleteByUserAndName"));
                         cmd.CommandText = sql.ToString();
 
-                        int RowsEffected = cmd.ExecuteNonQuery();
+                        int rowsAffected = cmd.ExecuteNonQuery();
                         // If the removed name was the current favourite, both the text box and the
                         // inquiry form drop it, so neither keeps pointing at a deleted favourite.
                         if (cmbEdtName.EditValue.ToString().Trim() == txtName.Text.Trim())
