@@ -17,7 +17,7 @@ namespace LannoTro.AdvancedSmartList
 		internal const string FIELDCAPTIONSUFFIX = " - Formatted";
 
 		private DexApplication _dexApp;
-		private GPSession _sesson;
+		private GPSession _session;
 		private bool _initialized;
 
 		private IntPtr _listViewHandle = IntPtr.Zero;
@@ -41,20 +41,20 @@ namespace LannoTro.AdvancedSmartList
 		/// <summary>
 		/// Initializes an instance of the SmartListIntegrator class.
 		/// </summary>
-		public SmartListIntegrator(DexApplication dexApp, GPSession gpSesson)
+		public SmartListIntegrator(DexApplication dexApp, GPSession gpSession)
 		{
 			if (dexApp == null)
 			{
 				throw new ArgumentNullException();
 			}
 
-			if (gpSesson == null)
+			if (gpSession == null)
 			{
-				throw new ArgumentNullException("gpSesson");
+				throw new ArgumentNullException("gpSession");
 			}
 
 			this._dexApp = dexApp;
-			this._sesson = gpSesson;
+			this._session = gpSession;
 
 			//Map events.
 			this.ExplorerWindow.Loaded += new EventHandler(smartListExplorer_Loaded);
@@ -356,7 +356,7 @@ namespace LannoTro.AdvancedSmartList
 			}
 
 			//Get the data
-			SmartListDataHandler dataHandler = new SmartListDataHandler(data, this._sesson.FunctionalCurrency);
+			SmartListDataHandler dataHandler = new SmartListDataHandler(data, this._session.FunctionalCurrency);
 			using (DexScript script = this._dexApp.CreateScript(dataHandler))
 			{
 				script.Locals.Add("lCount", DexPrimitiveDataType.Long);
