@@ -110,7 +110,7 @@ namespace LannoTro.GPFramework
             SymbolPlacement currencySymbolPlacement = (SymbolPlacement)reader["CYSYMPLC"];
             // Only a stored 1 turns the space between symbol and amount on. Any other byte value
             // turns it off.
-            bool hasExtraSpace = ((byte)reader["INCLSPAC"] == 1 ? true : false);
+            bool hasExtraSpace = ((byte)reader["INCLSPAC"] == 1);
 
             switch ((NegativeSymbol)reader["NEGSYMBL"])
             {
